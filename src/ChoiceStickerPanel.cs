@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ChoiceStickerPanel : MonoBehaviour
+{
+    GameObject content;
+
+    void Start()
+    {
+        
+    }
+}
