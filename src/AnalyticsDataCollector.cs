@@ -8,7 +8,7 @@ public class AnalyticsDataCollector : MonoBehaviour {
 
     public static AnalyticsDataCollector instance;
     public AnalyticsData data;
-    string urlBase = "http://203.0.113.10/secphp/json_to_server.php?user=sampleuser&pass=YOUR_PASSWORD_HERE";
+    public string urlBase = "http://203.0.113.10/secphp/json_to_server.php?user=sampleuser&pass=YOUR_PASSWORD_HERE";
 
 	// Use this for initialization
 	void Start () {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum VarKind { Dependent, Independent, None, Null}
-public enum VarType { Float, Int, String, Boolean, None }
 
 /// <summary>
 /// VariableAtom is a struct, so every change to a copy has to be written back into globalVariables

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a character object (added to images tagged Characters).
+/// </summary>
+public class CharacterControlScript : MonoBehaviour {
+}
