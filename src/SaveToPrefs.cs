@@ -157,6 +157,10 @@ public class SaveToPrefs : ScriptableObject
             }
             string projDirectory = mainDirectory + Path.DirectorySeparatorChar + spot + projectList[i].title;
             Directory.CreateDirectory(projDirectory);
+            // The new names are kept, so a later saveSceneToDisk writes where this save put the files.
+            ProjectInfo savedPI = projectList[i];
+            savedPI.pathName = spot + savedPI.title;
+            projectList[i] = savedPI;
             // The project file always uses "00_", so it sorts ahead of scene files, which start at
             // "01_".
             localBackupForPCMac.Add(projDirectory + Path.DirectorySeparatorChar + "00_" + projectList[i].title + ".json");
@@ -169,6 +173,9 @@ public class SaveToPrefs : ScriptableObject
                 {
                     sceneSpot = "0" + count + "_";
                 }
+                SceneInfo savedSI = projectList[i].sceneList[j];
+                savedSI.pathName = sceneSpot + savedSI.title;
+                projectList[i].sceneList[j] = savedSI;
                 writeToFile(projDirectory + Path.DirectorySeparatorChar + sceneSpot + projectList[i].sceneList[j].title + ".json", projectList[i].sceneList[j].jsonText);
                 localBackupForPCMac.Add(projDirectory + Path.DirectorySeparatorChar + sceneSpot + projectList[i].sceneList[j].title + ".json");
                 localLinkForPCMac.Add(projectList[i].sceneList[j].jsonText);
