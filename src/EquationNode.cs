@@ -110,7 +110,7 @@ class EquationNode
 
 	/// <summary>
 	/// Follows the same splits as setFromString and reports whether every leaf is a number or a
-	/// Float variable.
+	/// Float or Int variable.
 	/// </summary>
 	public bool checkIfValidFloat(string incoming)
 	{
@@ -154,7 +154,7 @@ class EquationNode
 		if(myString.Length>2 && myString[0]=='{' && myString[myString.Length-1]=='}')
 		{
 			operatorType = OperatorType.Variable;
-			if(VariableControl.getVariableAtom(myString).type ==VarType.Float)
+			if(VariableControl.getVariableAtom(myString).type ==VarType.Float || VariableControl.getVariableAtom(myString).type ==VarType.Int)
 			{
 				return true;
 			}
@@ -339,10 +339,9 @@ class EquationNode
 		while(keepGoing)
 		{
 			int firstOpenBracket= VariableParser.firstLocationOfChar('{',incoming,false,false,countinOn);
-			int firstClosedBracket= VariableParser.firstLocationOfChar('}',incoming,false,false,countinOn);
+			int firstClosedBracket= VariableParser.firstLocationOfChar('}',incoming,false,false,Mathf.Max(firstOpenBracket,countinOn));
 
-			// Stops when no '{' is found from the cursor on, or when the next '}' is missing or
-			// comes before that '{'.
+			// Stops when no '{' is found from the cursor on, or when no '}' follows that '{'.
 			if(firstOpenBracket<countinOn || firstClosedBracket<firstOpenBracket)
 			{
 				keepGoing = false;
@@ -364,6 +363,8 @@ class EquationNode
 
 				incoming = incoming.Remove(firstOpenBracket,firstClosedBracket-firstOpenBracket+1);
 				incoming = incoming.Insert(firstOpenBracket,toNodify);
+				// The cursor moves past the value, which may be empty.
+				countinOn = firstOpenBracket+toNodify.Length;
 			}
 		}
 
