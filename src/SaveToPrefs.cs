@@ -211,6 +211,7 @@ public class SaveToPrefs : ScriptableObject
                 retList.Add(str);
             }
         }
+        retList.Sort(StringComparer.Ordinal); // in "NN_" order, as loadAllFromDisk reads them
         return retList;
     }
     static List<string> findListOfSubFiles(string fullPath)
@@ -231,6 +232,7 @@ public class SaveToPrefs : ScriptableObject
                 }
             }
         }
+        retList.Sort(StringComparer.Ordinal);
         return retList;
     }
 
