@@ -720,11 +720,9 @@ public class SaveToPrefs : ScriptableObject
         {
             return incomingName;
         }
-        // TryParse writes 0 on failure, so a non-numeric suffix such as "copy x" passes this check
-        // and is also stripped.
+        // A suffix that is not a number is kept: "Intro copy x" is its own base name.
         int testCheck = -1;
-        int.TryParse(nameSplit[nameSplit.Length - 1], out testCheck);
-        if (testCheck == (-1))
+        if (!int.TryParse(nameSplit[nameSplit.Length - 1], out testCheck) || testCheck == (-1))
         {
             return incomingName;
         }
