@@ -35,6 +35,9 @@ public class TitleScreenControl : MonoBehaviour {
 		}
 		// The new-project button has no title text, so its hitMe calls hitNewProject.
 		projectButtonList.Add (createButton ("UI/NewProjectButton"));
+		// As ProjectScreenControl.populateScenes does: what the project screen changed without a
+		// save of its own (title, description, initial scene, last edit) is written here, on Back.
+		SaveToPrefs.saveAllToDisk ();
 	}
 
 	ProjectButtonControl createButton(string prefabName) {
@@ -68,7 +71,6 @@ public class TitleScreenControl : MonoBehaviour {
 
 	public void hitNewProject() {
 		SaveToPrefs.createProject (SaveToPrefs.getDefaultProjectName ());
-		SaveToPrefs.saveAllToDisk ();
 		populateProjects ();
 	}
 
@@ -113,7 +115,6 @@ public class TitleScreenControl : MonoBehaviour {
 		copyPI.sceneList = copyPI.sceneList == null ? new List<SceneInfo> () : new List<SceneInfo> (copyPI.sceneList);
 		copyPI.globalVariables = copyPI.globalVariables == null ? new List<VariableAtom> () : new List<VariableAtom> (copyPI.globalVariables);
 		SaveToPrefs.addProject (copyPI, at + 1);
-		SaveToPrefs.saveAllToDisk ();
 		populateProjects ();
 	}
 
@@ -133,7 +134,6 @@ public class TitleScreenControl : MonoBehaviour {
 		if (GameControl.instance.projectName == projName) {
 			GameControl.instance.projectName = string.Empty;
 		}
-		SaveToPrefs.saveAllToDisk ();
 		populateProjects ();
 	}
 }
