@@ -57,7 +57,7 @@ public class ObjectPanelControl : MonoBehaviour {
 			buttonList.Add (bbc);
 
 			xx += buttonSize;
-			if ((i+1f%numPerLine) == 0) {
+			if (((i+1f)%numPerLine) == 0) {
 				xx -= buttonSize*numPerLine;
 				yy += ystep;
 			}
