@@ -41,6 +41,7 @@ public class AdjustmentPanelManager : MonoBehaviour {
         BookNavigation.instance.placedGameObject();
         BookNavigation.instance.UpdateSceneContentsList();
         BookNavigation.instance.adjustingObject = item.GetComponent<SceneCreatorItemListEntry>().item;
+        layerItem = contentPanel.transform.GetChild(book.sceneGOs.IndexOf(BookNavigation.instance.adjustingObject)).gameObject;
     }
 
     public void PlacedLayerItem()
@@ -80,6 +81,7 @@ public class AdjustmentPanelManager : MonoBehaviour {
             book.adjustingObject = go.GetComponent<SceneCreatorItemListEntry>().item;
             book.moveToBack();
         }
+        book.adjustingObject = layerItem.GetComponent<SceneCreatorItemListEntry>().item;
         layerItem = null;
     }
 
