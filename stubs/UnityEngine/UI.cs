@@ -264,6 +264,16 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : MonoBehaviour
     {
         internal abstract void Arrange();
+        protected virtual string Settings => "";
+        string laidOut;
+        // As Unity's, a group lays out again only when dirty (a child added, removed, reordered, shown,
+        // hidden or resized, or a setting changed); a child a script moves stays there until then.
+        internal void Layout()
+        {
+            if (Key() != laidOut) Arrange();
+            laidOut = Key();
+        }
+        string Key() => Settings + ((RectTransform)transform).sizeDelta + string.Concat(ActiveChildren().Select(c => ";" + c.GetInstanceID() + c.sizeDelta));
         protected List<RectTransform> ActiveChildren() =>
             transform.children.Where(c => c.gameObject.activeSelf).OfType<RectTransform>().ToList();
     }
@@ -272,6 +282,7 @@ namespace UnityEngine.UI
     public class VerticalLayoutGroup : LayoutGroup
     {
         public float spacing;
+        protected override string Settings => spacing.ToString();
         internal override void Arrange()
         {
             float y = 0;
@@ -289,6 +300,7 @@ namespace UnityEngine.UI
     {
         public Vector2 cellSize = new Vector2(100, 100);
         public Vector2 spacing;
+        protected override string Settings => cellSize + " " + spacing;
         internal override void Arrange()
         {
             float width = ((RectTransform)transform).sizeDelta.x;
@@ -322,7 +334,7 @@ namespace UnityEngine
         {
             foreach (var g in Engine.All(false))
                 foreach (var l in g.components.OfType<LayoutGroup>().ToArray())
-                    if (l.enabled) l.Arrange();
+                    if (l.enabled) l.Layout();
         }
     }
 
