@@ -186,7 +186,7 @@ static class Scenes
         book.buttonPrefab = (GameObject)Resources.Load("UI/ObjectButton");
         book.sceneItemListPrefab = (GameObject)Resources.Load("UI/LayerEntry");
         book.sceneItemListParent = list;
-        book.adjustText = adjust.GetComponentInChildren<Text>();
+        book.adjustText = adjust.transform.Find("Text").GetComponent<Text>();
         Activate(adjustment.gameObject, mouse, csv.gameObject, background, sceneControl, furniture, canvas.gameObject, book.gameObject, loader.gameObject);
     }
 

@@ -386,7 +386,8 @@ namespace UnityEngine.EventSystems
             if (Input.GetMouseButtonDown(0))
             {
                 pressed = true;
-                downTarget = chain.FirstOrDefault(go => go.GetComponents<EventTrigger>().Any(t => t.pointerDown.HasListeners));
+                // As in Unity, the press goes to the nearest object that takes it: a selectable or a pointer-down trigger.
+                downTarget = chain.FirstOrDefault(go => go.GetComponent<Selectable>() != null || go.GetComponents<EventTrigger>().Any(t => t.pointerDown.HasListeners));
                 if (downTarget != null) Fire(downTarget, t => t.pointerDown);
                 var s = chain.Select(go => go.GetComponent<Selectable>()).FirstOrDefault(x => x != null);
                 Select(s != null && s.interactable && s.enabled ? s.gameObject : null);
