@@ -962,7 +962,7 @@ public class BookNavigation : MonoBehaviour
 		created.transform.position = new Vector3(creatorPos.transform.position.x, creatorPos.transform.position.y, maxZ);
 		created.SetActive(true);
 		created.GetComponent<AdjustableObject>().enabled = true;
-		created.GetComponent<AdjustableObject>().inTube = true;
+		created.GetComponent<AdjustableObject>().inTube = false;
 
 		GenericObjectActions genericObjectActions = created.AddComponent<GenericObjectActions>();
 		genericObjectActions.refrenceName = genericObjectActions.name;
@@ -970,6 +970,7 @@ public class BookNavigation : MonoBehaviour
 		heldObjectsActions = genericObjectActions;
 
 		created2 = created;
+		created = null;
 
 		float gPosZ = 0;
 		if (sceneGOs.Count > 0)

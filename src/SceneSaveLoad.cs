@@ -68,7 +68,6 @@ public class SceneSaveLoad : MonoBehaviour {
 			}
 		}
 		if (book != null) {
-			book.created = null; // already placed: the book must not place it again
 			book.ChangeGrabbed(null);
 			book.arrangeGOZ();
 		}
@@ -118,7 +117,6 @@ public class SceneSaveLoad : MonoBehaviour {
 			if (!BookNavigation.usedNames.Contains(objectName)) {
 				BookNavigation.usedNames.Add(objectName);
 			}
-			go.GetComponent<AdjustableObject>().inTube = false;
 			go.transform.position = new Vector3(x, y, go.transform.position.z);
 		} else {
 			go = GameControl.instance.resources.CreateGameObject(resource);
