@@ -29,7 +29,7 @@ public class CSVReaderWriter : MonoBehaviour {
 
     public static List<List<string>> SplitCsvGrid(string csvText)
     {
-        string[] lines = csvText.Split("\n"[0]);
+        string[] lines = csvText.TrimEnd("\n"[0]).Split("\n"[0]);
 
         // find the max number of columns for spliting up lines
         int maxcolumns = 0;
