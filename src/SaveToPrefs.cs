@@ -231,6 +231,7 @@ public class SaveToPrefs : ScriptableObject
                 }
             }
         }
+        retList.Sort(StringComparer.Ordinal);
         return retList;
     }
 
