@@ -100,6 +100,7 @@ public class PopupStickerManager : MonoBehaviour {
 		this.transform.localScale = new Vector3(0.0f,0.0f,0.0f);
 		this.transform.position = new Vector3(Input.mousePosition.x, Input.mousePosition.y, this.transform.position.z);
 		popingUp = true;
+		prepToClose = false;
 		Hashtable popupHash = new Hashtable();
 		popupHash.Add ("scale", new Vector3 (1.0f, 1.0f, 1.0f));
 		popupHash.Add ("time", 1);
