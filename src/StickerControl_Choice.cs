@@ -174,13 +174,13 @@ public class StickerControl_Choice : MonoBehaviour
             sc.addStringNode(choiceLine.wordsInput.transform);
         choiceLine.deleteButton = sc.addDeleteNode(choiceLine, this);
 
-        // Pads sn.choices until it has one more entry than choiceList; only the entry at index
-        // choiceList.Count carries newContent and once, the rest are blank.
+        // Pads sn.choices to one entry per option line; only the new line's entry carries
+        // newContent and once, the rest are blank.
         if (!fromScript)
         {
-            while(sn.choices.Count <= choiceList.Count)
+            while(sn.choices.Count < choiceList.Count)
             {
-                if (sn.choices.Count == choiceList.Count)
+                if (sn.choices.Count == choiceList.Count - 1)
                 {
                     var indexToAdd = new IndexAndContent();
                     indexToAdd.index = -1;
@@ -245,8 +245,8 @@ public class StickerControl_Choice : MonoBehaviour
             {
                 choiceList.RemoveAt(i);
 
-                // delete nodes
-                if (i != 0)
+                // delete nodes; output node 0 stays (for the open response) only when no option is left
+                if (i != 0 || choiceList.Count > 0)
                 {
                     var foundNode = sc.outputNodes[i];
                     sc.outputNodes.RemoveAt(i);
