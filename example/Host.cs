@@ -184,12 +184,15 @@ public class Host
     {
         IEnumerable<Transform> level = EngineHost.Roots.Select(g => g.transform);
         Transform found = null;
-        foreach (var part in path.Trim('/').Split('/'))
+        var parts = path.Trim('/').Split('/');
+        for (int i = 0; i < parts.Length; i++)
         {
-            string name = part;
+            string part = parts[i], name = part;
             int n = 0, open = part.LastIndexOf('[');
             if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out n)) name = part.Substring(0, open);
             found = level.Where(t => t.name == name).Skip(n).FirstOrDefault();
+            // A name may hold a '/' (a sticker titled "If/Then"): try it with the next part.
+            if (found == null && i + 1 < parts.Length) { parts[i + 1] = part + "/" + parts[i + 1]; continue; }
             if (found == null) return null;
             level = Children(found);
         }
@@ -198,9 +201,12 @@ public class Host
 
     GameObject Get(string path) => Find(path) ?? throw new ArgumentException("no object at " + path);
 
-    static (string, string) SplitPath(string rest)
+    // The path ends at the first space before which it names an object (a name may hold spaces: "Set Variable").
+    (string, string) SplitPath(string rest)
     {
         int space = rest.IndexOf(' ');
+        for (int s = space; s >= 0; s = rest.IndexOf(' ', s + 1))
+            if (Find(rest.Substring(0, s)) != null) { space = s; break; }
         return space < 0 ? (rest, "") : (rest.Substring(0, space), rest.Substring(space + 1));
     }
 
