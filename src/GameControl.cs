@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The one controller kept across scenes: the current project and scene, the shared services
@@ -55,13 +54,6 @@ public class GameControl : MonoBehaviour {
 		}
 		transitionText = null;
 		IteratorUtilities.passedVariableValues = null;
-		SceneSaveLoad.scriptorSaveName = sceneName;
-		SceneSaveLoad.setScriptorName = true;
-		SceneSaveLoad.loadSceneOnStart = true;
-		SceneSaveLoad.isSceneLoaded = false;
-		SceneSaveLoad.doneLoading = false;
-		SceneSaveLoad.loadScriptOnStart = true;
-		AllSceneProps.initialized = false;
-		SceneManager.LoadScene("ScenarioRunner");
+		SceneSaveLoad.playScene(sceneName);
 	}
 }

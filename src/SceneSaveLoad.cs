@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Newtonsoft.Json.Linq;
 
 /// <summary>
@@ -32,6 +33,22 @@ public class SceneSaveLoad : MonoBehaviour {
 
 	// Saved objects sit this far apart in z, front (order 0) nearest.
 	const float layerGap = 0.01f;
+
+	/// <summary>
+	/// Plays a scene of the current project: the hand-over flags ProjectScreenControl.hitThisScene_play
+	/// sets, then the runner.
+	/// </summary>
+	public static void playScene(string sceneTitle) {
+		GameControl.instance.sceneName = sceneTitle;
+		scriptorSaveName = sceneTitle;
+		setScriptorName = true;
+		loadSceneOnStart = true;
+		isSceneLoaded = false;
+		doneLoading = false;
+		loadScriptOnStart = true;
+		AllSceneProps.initialized = false;
+		SceneManager.LoadScene("ScenarioRunner");
+	}
 
 	void Awake() {
 		instance = this;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Newtonsoft.Json;
 
 /// <summary>
@@ -254,15 +253,7 @@ public class EndStateNode : StateNode {
 			}
 			IteratorUtilities.passedVariableValues = values;
 
-			GameControl.instance.sceneName = nextScript;
-			SceneSaveLoad.scriptorSaveName = nextScript;
-			SceneSaveLoad.setScriptorName = true;
-			SceneSaveLoad.loadSceneOnStart = true;
-			SceneSaveLoad.isSceneLoaded = false;
-			SceneSaveLoad.doneLoading = false;
-			SceneSaveLoad.loadScriptOnStart = true;
-			AllSceneProps.initialized = false;
-			SceneManager.LoadScene("ScenarioRunner");
+			SceneSaveLoad.playScene(nextScript);
 		}
 		done = true;
 	}

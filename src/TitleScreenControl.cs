@@ -88,17 +88,8 @@ public class TitleScreenControl : MonoBehaviour {
 			return;
 		}
 		GameControl.instance.projectName = projName;
-		GameControl.instance.sceneName = sceneName;
 		VariableControl.setToProject (); // the variables of this project, not of the last one shown
-
-		SceneSaveLoad.scriptorSaveName = sceneName;
-		SceneSaveLoad.setScriptorName = true;
-		SceneSaveLoad.loadSceneOnStart = true;
-		SceneSaveLoad.isSceneLoaded = false;
-		SceneSaveLoad.doneLoading = false;
-		SceneSaveLoad.loadScriptOnStart = true;
-		AllSceneProps.initialized = false;
-		SceneManager.LoadScene ("ScenarioRunner");
+		SceneSaveLoad.playScene (sceneName);
 	}
 
 	/// <summary>
