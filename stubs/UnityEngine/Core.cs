@@ -217,9 +217,7 @@ namespace UnityEngine
         public Transform FindChild(string path) => Find(path);
         public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
 
-        public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? 0;
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetSiblingIndex(int index)
         {
             var s = Siblings;

@@ -32,8 +32,8 @@ namespace UnityEngine
             return new Rect(p.x, p.y, 0, 0);
         }
         public static void MoveMouse(Vector2 screen) => Input.mouse = screen;
-        public static void PressMouse(int button = 0) { Input.down[button] = Input.held[button] = true; }
-        public static void ReleaseMouse(int button = 0) { Input.up[button] = true; Input.held[button] = false; }
+        public static void PressMouse(int button = 0) => Input.down[button] = true;
+        public static void ReleaseMouse(int button = 0) => Input.up[button] = true;
         public static void PressKey(KeyCode key) { Input.keysDown.Add(key); Input.keysUp.Add(key); }
         public static void Scroll(float delta) => Input.scroll = new Vector2(0, delta);
         public static void Select(GameObject go) => UIInput.Select(go);
@@ -89,7 +89,6 @@ namespace UnityEngine
             Time.time = 0;
             Input.ClearFrame();
             Input.mouse = Vector3.zero;
-            Array.Clear(Input.held);
             UIInput.Reset();
             Physics2D.mouseDownObject = null;
             Resources.ClearCache();
@@ -260,12 +259,11 @@ namespace UnityEngine
     {
         internal static Vector3 mouse;
         internal static Vector2 scroll;
-        internal static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+        internal static readonly bool[] down = new bool[3], up = new bool[3];
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => mouse;
         public static Vector2 mouseScrollDelta => scroll;
-        public static bool GetMouseButton(int button) => held[button];
         public static bool GetMouseButtonDown(int button) => down[button];
         public static bool GetMouseButtonUp(int button) => up[button];
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
@@ -304,7 +302,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }
 }

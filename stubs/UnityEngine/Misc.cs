@@ -37,10 +37,10 @@ namespace UnityEngine
                 if (url.StartsWith("http://") || url.StartsWith("https://"))
                 {
                     using var response = await http.GetAsync(url);
-                    bytes = await response.Content.ReadAsByteArrayAsync();
+                    await response.Content.ReadAsByteArrayAsync();
                     if (!response.IsSuccessStatusCode) error = "HTTP " + (int)response.StatusCode;
                 }
-                else bytes = await File.ReadAllBytesAsync(url.StartsWith("file://") ? new Uri(url).LocalPath : url);
+                else await File.ReadAllBytesAsync(url.StartsWith("file://") ? new Uri(url).LocalPath : url);
             }
             catch (Exception e) { error = e.Message; }
             done = true;
@@ -48,8 +48,6 @@ namespace UnityEngine
 
         public bool isDone => done;
         public string error { get; private set; }
-        public byte[] bytes { get; private set; } = Array.Empty<byte>();
-        public string text => Encoding.UTF8.GetString(bytes);
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
     }
 
