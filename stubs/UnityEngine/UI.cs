@@ -270,8 +270,9 @@ namespace UnityEngine.UI
         // hidden or resized, or a setting changed); a child a script moves stays there until then.
         internal void Layout()
         {
-            if (Key() != laidOut) Arrange();
-            laidOut = Key();
+            string key = Key();
+            if (key != laidOut) Arrange();
+            laidOut = key;
         }
         string Key() => Settings + ((RectTransform)transform).sizeDelta + string.Concat(ActiveChildren().Select(c => ";" + c.GetInstanceID() + c.sizeDelta));
         protected List<RectTransform> ActiveChildren() =>
