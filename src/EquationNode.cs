@@ -384,7 +384,7 @@ class EquationNode
 		while(keepGoing)
 		{
 			int firstOpenBracket= VariableParser.firstLocationOfChar('{',incoming,false,false,countinOn);
-			int firstClosedBracket= VariableParser.firstLocationOfChar('}',incoming,false,false,countinOn);
+			int firstClosedBracket= VariableParser.firstLocationOfChar('}',incoming,false,false,Mathf.Max(firstOpenBracket,countinOn));
 			
 			if(firstOpenBracket<countinOn || firstClosedBracket<firstOpenBracket)
 			{
@@ -405,6 +405,7 @@ class EquationNode
 				
 				incoming = incoming.Remove(firstOpenBracket,firstClosedBracket-firstOpenBracket+1);
 				incoming = incoming.Insert(firstOpenBracket,toNodify);
+				countinOn = firstOpenBracket+toNodify.Length;
 			}
 		}
 		

@@ -52,8 +52,9 @@ public class ExpressionTests
     public void ConditionsCompareNumbersTextAndTruthValues()
     {
         using var play = Variables();
+        VariableControl.setGlobalVariable("", "empty");
         string[] truths = { "2>1", "1<2", "2>=2", "2<=2", "1!=2", "2==2", "2=2", "{score}+1==4", "{score}>{half}",
-            "{name}==Bob", "{name} != Ann", "{flag}==TRUE", "False==false", "{flag}", "tRUe", "2==2.0" };
+            "{name}==Bob", "{name} != Ann", "{flag}==TRUE", "False==false", "{flag}", "{empty}{flag}", "tRUe", "2==2.0" };
         string[] falsehoods = { "1>2", "2<1", "1>=2", "3<=2", "2!=2", "2==3", "1<2<3", "1==1==1", "{score}+1!=4",
             "{name}==bob", "{flag}==false", "{name}", "" };
         foreach (var text in truths) Assert.True(VariableParser.evaluateInequality(text), text);
