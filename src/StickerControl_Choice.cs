@@ -110,10 +110,18 @@ public class StickerControl_Choice : MonoBehaviour
         redoDependencies();
     }
 
+    /// <summary>
+    /// The links that the new mode drops, and output 0's link, are taken off the node while it is
+    /// still in the old mode, so each clear resets the field it was saved in; output 0's link stays
+    /// drawn and is saved again in the new mode.
+    /// </summary>
     public void typeChanged(int value)
     {
-        sn.openResponseHuh = value == 1;
         redoDependencies();
+        StringNode kept = sc.outputNodes[0].connectedNodes.Count > 0 ? sc.outputNodes[0].connectedNodes[0] : null;
+        if (kept != null) sc.updateNodeConnection(sc.outputNodes[0], null);
+        sn.openResponseHuh = value == 1;
+        if (kept != null) sc.updateNodeConnection(sc.outputNodes[0], kept);
     }
 
     public void variableToChanged(string value)

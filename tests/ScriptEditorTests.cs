@@ -135,6 +135,34 @@ public class ScriptEditorTests
     }
 
     [Fact]
+    public void ALinkedChoiceSwitchesBetweenChoicesAndOpenResponse()
+    {
+        using var play = Open("{'0': {'$type': 'ActionStateNode, Assembly-CSharp', 'done': true, 'index': 0, 'next': -1, 'posY': -3.5}," +
+            "'2': {'$type': 'ChoiceStateNode, Assembly-CSharp', 'openResponseHuh': true, 'index': 2, 'next': 3, 'posX': -6, 'posY': 3}," +
+            "'3': {'$type': 'DialogStateNode, Assembly-CSharp', 'name': 'D', 'index': 3, 'posX': 0, 'posY': 2}," +
+            "'4': {'$type': 'DialogStateNode, Assembly-CSharp', 'name': 'E', 'index': 4, 'posX': 3, 'posY': -2}}");
+        string c = S + "Choice/Content/";
+        var choice = (ChoiceStateNode)Node(2);
+        Assert.Equal(1, Links());
+
+        // Open Response to Choices: with no option to keep it, the open response's link goes.
+        play.Do($"choose {c}Dropdown(Clone) 0");
+        Assert.Contains(c + "Button(Clone)", play.Show());
+        Assert.DoesNotContain(c + "InputField(Clone)  field", play.Show());
+        Assert.Equal((false, -1, 0), (choice.openResponseHuh, choice.next, Links()));
+
+        // Choices to Open Response: output 0 keeps its link, now the open response's; the others go.
+        play.Do($"click {c}Button(Clone)", $"click {c}Button(Clone)",
+            $"drag {c}InputField(Clone)[2]/StringNode(Clone) {S}Dialogue: D", $"drag {c}InputField(Clone)[3]/StringNode(Clone) {S}Dialogue: E",
+            $"choose {c}Dropdown(Clone) 1", "click /Canvas/Toolbar/Save");
+        var node = Nodes(play)["2"];
+        Assert.Equal((true, 3, 1), ((bool)node["openResponseHuh"], (int)node["next"], Links()));
+        Assert.Equal(new[] { -1, -1 }, node["choices"].Select(x => (int)x["index"]));
+        Assert.DoesNotContain(c + "Button(Clone)", play.Show());
+        Assert.Empty(play.Host.Errors);
+    }
+
+    [Fact]
     public void StickersMadeAfterALoadTakeNewIndices()
     {
         using var play = Open("{'0': {'$type': 'ActionStateNode, Assembly-CSharp', 'done': true, 'index': 0, 'next': 3, 'posY': -3.5}," +
