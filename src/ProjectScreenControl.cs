@@ -196,6 +196,9 @@ public class ProjectScreenControl : MonoBehaviour {
 		SceneSaveLoad.loadScriptOnStart = true;
 		SceneSaveLoad.isSceneLoaded = false;
 		AllSceneProps.initialized = false;
+		// The title, description and initial scene set here reach disk only on a save, and the
+		// next scene never saves the project.
+		SaveToPrefs.saveAllToDisk ();
 		SceneManager.LoadScene("sceneCreator"); // when come back, already loaded
 	}
 
@@ -211,6 +214,7 @@ public class ProjectScreenControl : MonoBehaviour {
 		SceneSaveLoad.isSceneLoaded = false;
 		SceneSaveLoad.dontLoadAssets = false;
 		AllSceneProps.initialized = false;
+		SaveToPrefs.saveAllToDisk ();
 		SceneManager.LoadScene("scriptor");
 	}
 
@@ -226,6 +230,7 @@ public class ProjectScreenControl : MonoBehaviour {
 		SceneSaveLoad.doneLoading = false;
 		SceneSaveLoad.loadScriptOnStart = true;
 		AllSceneProps.initialized = false;
+		SaveToPrefs.saveAllToDisk ();
 		SceneManager.LoadScene("ScenarioRunner");
 	}
 

@@ -108,18 +108,24 @@ public class ProjectTests
         Assert.Contains("/Canvas/DescriptionInput  field \"A walk\"", show);
         Assert.Contains("/Canvas/InitialScene  dropdown 0 \"Intro\"", show);
 
-        // Layout, script and play each open on the scene whose button was used.
+        // Layout, script and play each open on the scene whose button was used, with the project screen's edits saved first.
+        string[] initial = { "Intro", "End", "Scene 3" };
+        int n = 0;
         foreach (var (button, scene) in new[] { ("Layout", "sceneCreator"), ("Script", "scriptor"), ("Play", "ScenarioRunner") })
         {
             play.Start();
-            play.Do("click " + List + "ProjectButton(Clone)/Open", "click " + Scenes + "SceneButton(Clone)[2]/" + button);
+            play.Do("click " + List + "ProjectButton(Clone)/Open", "type /Canvas/TitleInput Ghost Manor", "type /Canvas/DescriptionInput " + button,
+                $"choose /Canvas/InitialScene {++n % 3}", "click " + Scenes + "SceneButton(Clone)[2]/" + button);
             Assert.Equal((scene, "Scene 3"), (play.Scene, SceneSaveLoad.scriptorSaveName));
+            file = Read(play, "00_Ghost Manor/00_Ghost Manor.json");
+            Assert.Contains($"\"description\": \"{button}\"", file);
+            Assert.Contains($"\"initialSceneName\": \"{initial[n % 3]}\"", file);
         }
         play.Start();
         play.Do("click " + List + "ProjectButton(Clone)/Open", "click /Canvas/Back");
         Assert.Equal("titleScreen", play.Scene);
         play.Do("click " + List + "ProjectButton(Clone)/Open", "click /Canvas/DeleteProject");
-        Assert.Contains("Delete \"Park Walk\"?", play.Show());
+        Assert.Contains("Delete \"Ghost Manor\"?", play.Show());
         play.Do("click /Canvas/ConfirmPanel(Clone)/Yes");
         Assert.Equal("titleScreen", play.Scene);
         Assert.Equal(new[] { "00_New Project" }, Folders(play));
