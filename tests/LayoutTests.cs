@@ -10,7 +10,7 @@ public class LayoutTests
 
     static Play Creator()
     {
-        var play = SceneTests.ProjectWithAScene();
+        var play = Play.ProjectWithAScene();
         play.Do("click /Canvas/Scenes/Holder/SceneButton(Clone)/Layout");
         return play;
     }
@@ -167,7 +167,7 @@ public class LayoutTests
     [Fact]
     public void ObjectTagsAreReadAndWrittenBack()
     {
-        using var play = SceneTests.ProjectWithAScene();
+        using var play = Play.ProjectWithAScene();
         string csv = Path.Combine(play.Data, "objectTags.csv");
         File.WriteAllText(csv, "name,tags\nChair,wood");
         play.Do("click /Canvas/Scenes/Holder/SceneButton(Clone)/Layout");

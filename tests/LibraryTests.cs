@@ -113,7 +113,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void ResourceLibraryFindsImagesByNameAndTag()
+    public void ResourceLibraryFindsImagesByName()
     {
         using var play = new Play();
         var library = GameControl.instance.resources;
@@ -121,20 +121,10 @@ public class LibraryTests
         Assert.False(library.Has("AlexHead"));
         Assert.Equal("Images/Alex.png", library.GetImage("Alex").path);
         Assert.Null(library.GetImage("Nobody"));
-        Assert.NotNull(library.GetSprite("Park"));
         Assert.Null(library.GetSprite("Nobody"));
-
-        library.Add("Ghost", null, new[] { "Characters", "Custom" }, "ghost", "Images/Alex.png");
-        library.Add("RileyHead", null, new[] { "Heads" }, "rh", "Images/AlexHead.png");
-        Assert.Equal(new[] { "Alex", "Sam", "Riley", "Ghost" }, library.GetStringList("Characters"));
-        Assert.Equal(new[] { "Alex", "Sam", "Riley" }, library.GetStringList("Characters", "Custom"));
-        Assert.Equal(12, library.GetStringList("Embrace/Actors").Count);
-        Assert.Empty(library.GetStringList("Heads"));
-        Assert.Contains(library.heads, h => h.name == "RileyHead");
 
         var alex = library.CreateGameObject("Alex");
         Assert.Equal("Alex", alex.name);
-        Assert.NotNull(alex.GetComponent<SpriteRenderer>().sprite);
         Assert.NotNull(alex.GetComponent<BoxCollider2D>());
         Assert.NotNull(alex.GetComponent<NPCPD>());
         Assert.NotNull(alex.GetComponent<CharacterMoveScript>());

@@ -27,6 +27,15 @@ public sealed class Play : IDisposable
         Start(scene);
     }
 
+    /// <summary>A new project with one new scene, on the project screen.</summary>
+    public static Play ProjectWithAScene()
+    {
+        var play = new Play();
+        play.Do("click /Canvas/Projects/NewProjectButton(Clone)", "click /Canvas/Projects/ProjectButton(Clone)/Open",
+            "click /Canvas/Scenes/Holder/NewSceneButton(Clone)");
+        return play;
+    }
+
     /// <summary>Quits and starts the host again on the same data.</summary>
     public void Start(string scene = "titleScreen")
     {

@@ -46,13 +46,15 @@ public class PlayTests
         Project(play, "Story", Var("name", "String", "Ada") + ", " + Var("score", "Int", "0"),
             ("One", Scene("Park", "{'resource': 'Sam', 'name': 'Sam', 'refrenceName': 'Sam', 'x': 1, 'y': 0, 'order': 0}",
                 Node(1, "Dialog", 2, "'owner': 'Sam', 'content': 'Hello {name}'"),
-                Node(2, "Choice", -1, "'choices': [{'index': 3, 'content': 'Win'}, {'index': 4, 'content': 'Lose'}]"),
+                Node(2, "Choice", -1, "'choices': [{'index': 7, 'content': 'Win'}, {'index': 1, 'content': 'Again', 'once': true}, {'index': 4, 'content': 'Lose'}]"),
+                Node(7, "Action", 8, "'actionTarget': 'Sam', 'actionName': 'Move', 'pList': ['3', '{score}']"),
+                Node(8, "Choice", 3, "'openResponseHuh': true, 'variableToChange': 'name'"),
                 Node(3, "Variable", 4, "'owner': 'score', 'newValue': '{score} + 5'"),
                 Node(4, "If", 5, "'sym': '{score} > 3', 'nextF': 6"),
                 Node(5, "End", -1, "'nextScript': 'Two', 'transitionText': 'Later that day'"),
                 Node(6, "Dialog", -1, "'owner': 'Sam', 'content': 'Too bad'"))),
             ("Two", Scene("Kitchen", "",
-                Node(1, "Dialog", 2, "'owner': 'None', 'content': 'Score {score}'"),
+                Node(1, "Dialog", 2, "'owner': 'None', 'content': '{name} scored {score}'"),
                 Node(2, "End", -1, "'nextScript': 'None'"))));
 
         play.Do("click /Canvas/Projects/ProjectButton(Clone)/Play", "frames 5");
@@ -62,9 +64,18 @@ public class PlayTests
         Assert.Matches("/Scene/Background  (Images/)?Park", show); // the art may still be loading
         Assert.Matches(@"/SceneControl/Objects/Sam  \S+  at \(1, 0, 0\)", show);
 
+        // The once-only option loops back to the choice once, then is gone.
         play.Do("click /DC/DialogBox/Next", "frames 2");
         Assert.DoesNotContain("/DC/DialogBox/Next", play.Show());
-        play.Do("click " + Choice(play, "Win"), "frames 5");
+        play.Do("click " + Choice(play, "Again"), "frames 5");
+        Assert.Contains("/DC/DialogBox/Dialog  text \"Hello Ada\"", play.Show());
+        play.Do("click /DC/DialogBox/Next", "frames 2");
+        Assert.DoesNotContain("\"Again\"", play.Show());
+
+        // The action moves Sam; the open response's answer goes into name.
+        play.Do("click " + Choice(play, "Win"), "frames 40");
+        Assert.Matches(@"/SceneControl/Objects/Sam  \S+  at \(3, 0, 0\)", play.Show());
+        play.Do("type /DC/DialogBox/OpenResponse Bea", "click /DC/DialogBox/Next", "frames 5");
         show = play.Show();
         Assert.Contains("/GameControl/TransitionCanvas/Transition/Message  text \"Later that day\"", show);
         Assert.Matches("/Scene/Background  (Images/)?Kitchen", show);
@@ -72,7 +83,7 @@ public class PlayTests
         Assert.DoesNotContain("Too bad", show);
 
         play.Do("frames 200");
-        Assert.Contains("/DC/DialogBox/Dialog  text \"Score 5\"", play.Show());
+        Assert.Contains("/DC/DialogBox/Dialog  text \"Bea scored 5\"", play.Show());
         play.Do("click /DC/DialogBox/Next", "frames 3");
         show = play.Show();
         Assert.Contains("/DC/DialogBox/Next  button \"Next\" (off)", show);
@@ -114,23 +125,6 @@ public class PlayTests
         var choice = data["scripts"][0]["choicesMade"][0];
         Assert.Equal(("Ready?", "No", 1), ((string)choice["prompt"], (string)choice["choice"], (int)choice["index"]));
         Assert.Empty(play.Host.Errors);
-    }
-
-    [Fact]
-    public void OnceOnlyChoicesGoAfterTheirPick()
-    {
-        using var play = new Play();
-        var choices = new List<IndexAndContent> {
-            new IndexAndContent { index = 3, content = "Again", once = true },
-            new IndexAndContent { index = 4, content = "Stay" } };
-        Assert.Equal(choices, choices.AvailableChoices());
-
-        // Picked by target and text: the shown entry may be another object.
-        choices.SetChoiceAsPicked(new IndexAndContent { index = 4, content = "Stay" });
-        choices.SetChoiceAsPicked(new IndexAndContent { index = 3, content = "Other" });
-        Assert.Equal(choices, choices.AvailableChoices());
-        choices.SetChoiceAsPicked(new IndexAndContent { index = 3, content = "Again" });
-        Assert.Equal(new[] { "Stay" }, choices.AvailableChoices().Select(c => c.content));
     }
 
     [Fact]

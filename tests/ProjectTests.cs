@@ -31,6 +31,7 @@ public class ProjectTests
     public void ProjectsList_NewOpenDuplicateDeletePlayAndRestart()
     {
         using var play = Garden();
+        Assert.Contains(List + "ProjectButton(Clone)/Title  text \"Garden\"", play.Show());
         play.Do("click " + List + "NewProjectButton(Clone)", "click " + List + "NewProjectButton(Clone)");
         string show = play.Show();
         Assert.Contains(List + "ProjectButton(Clone)[1]/Title  text \"New Project\"", show);
@@ -135,15 +136,21 @@ public class ProjectTests
     [Fact]
     public void VariablesPanel_AddEditDeleteAreSavedAndComeBack()
     {
-        using var play = SceneTests.ProjectWithAScene();
+        using var play = Play.ProjectWithAScene();
         string line = "click " + Vars + "List/VariableLine(Clone)", editor = Vars + "Editor/";
-        play.Do("click " + Vars + "List/AddVariableLine(Clone)", "click " + Vars + "List/AddVariableLine(Clone)");
+        play.Do(Enumerable.Repeat("click " + Vars + "List/AddVariableLine(Clone)", 5).ToArray());
         string show = play.Show();
         Assert.Contains(Vars + "List/VariableLine(Clone)  button \"var0\"", show);
         Assert.Contains(Vars + "List/VariableLine(Clone)[1]  button \"var1\"", show);
 
-        play.Do(line + "[1]", "type " + editor + "Name score", "choose " + editor + "Type 1", "choose " + editor + "Kind 1",
-            "type " + editor + "Value 7", "click " + editor + "Save");
+        // Each type, each kind, and a text with quotes.
+        var atoms = new[] { ("score", 1, 1, "7"), ("half", 0, 0, "2.5"), ("flag", 3, 2, "True"), ("said", 2, 3, "a \"b\", c") };
+        for (int i = 0; i < atoms.Length; i++)
+        {
+            var (name, type, kind, value) = atoms[i];
+            play.Do(line + $"[{i + 1}]", "type " + editor + "Name " + name, $"choose {editor}Type {type}", $"choose {editor}Kind {kind}",
+                "type " + editor + "Value " + value, "click " + editor + "Save");
+        }
         string file = Read(play, "00_New Project/00_New Project.json");
         Assert.Contains("\"name\": \"score\",\n      \"type\": \"Int\",\n      \"kind\": \"Dependent\",\n      \"value\": \"7\"", file.Replace("\r", ""));
 
@@ -151,13 +158,18 @@ public class ProjectTests
         Assert.DoesNotContain("var0", Read(play, "00_New Project/00_New Project.json"));
 
         play.Start();
-        play.Do("click " + List + "ProjectButton(Clone)/Open", line);
-        show = play.Show();
-        Assert.DoesNotContain("var0", show);
-        Assert.Contains(editor + "Name  field \"score\"", show);
-        Assert.Contains(editor + "Value  field \"7\"", show);
-        Assert.Contains(editor + "Type  dropdown 1 \"Int\"", show);
-        Assert.Contains(editor + "Kind  dropdown 1 \"Dependent\"", show);
+        play.Do("click " + List + "ProjectButton(Clone)/Open");
+        Assert.DoesNotContain("var0", play.Show());
+        for (int i = 0; i < atoms.Length; i++)
+        {
+            var (name, type, kind, value) = atoms[i];
+            play.Do(line + $"[{i}]");
+            show = play.Show();
+            Assert.Contains($"{editor}Name  field \"{name}\"", show);
+            Assert.Contains($"{editor}Value  field \"{value}\"", show);
+            Assert.Contains($"{editor}Type  dropdown {type} ", show);
+            Assert.Contains($"{editor}Kind  dropdown {kind} ", show);
+        }
         Assert.Empty(play.Host.Errors);
     }
 
@@ -225,33 +237,5 @@ public class ProjectTests
         play.Start();
         Assert.Equal(Enumerable.Range(0, 11).Select(i => "P_" + i), SaveToPrefs.projectList.Select(p => p.title));
         Assert.Equal(Enumerable.Range(0, 10).Select(j => "My_Scene " + j), SaveToPrefs.projectList[10].sceneList.Select(s => s.title));
-    }
-
-    [Fact]
-    public void ProjectFileRoundTrip()
-    {
-        using var play = new Play();
-        SaveToPrefs.createProject("Garden");
-        ProjectInfo pi = SaveToPrefs.projectList[0];
-        pi.description = "Say \"hi\",\nthen go";
-        pi.lastEdit = "2026-01-02 10:00:00";
-        pi.initialSceneName = "End";
-        var atoms = new (string name, VarType type, VarKind kind, string value)[] {
-            ("f", VarType.Float, VarKind.Independent, "2.5"), ("i", VarType.Int, VarKind.Dependent, "-3"),
-            ("s", VarType.String, VarKind.None, "a \"b\" c"), ("b", VarType.Boolean, VarKind.Null, "True") };
-        foreach (var a in atoms)
-        {
-            var atom = new VariableAtom(a.name, a.kind) { type = a.type };
-            atom.setValueFromString(a.value);
-            pi.globalVariables.Add(atom);
-        }
-        SaveToPrefs.projectList[0] = pi;
-        SaveToPrefs.saveAllToDisk();
-        play.Start();
-
-        ProjectInfo back = SaveToPrefs.grabProjectByName("Garden");
-        Assert.Equal((pi.description, pi.lastEdit, pi.initialSceneName), (back.description, back.lastEdit, back.initialSceneName));
-        Assert.Equal(atoms, back.globalVariables.Select(v => (v.name, v.type, v.kind, v.writeValueInitial())));
-        Assert.Equal(SaveToPrefs.projectList[0].recreateJSON(), Read(play, "00_Garden/00_Garden.json"));
     }
 }

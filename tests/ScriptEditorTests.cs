@@ -20,7 +20,7 @@ public class ScriptEditorTests
     /// <summary>Opens the script of a scene whose file holds these nodes (world positions: x in ±8, y in ±5).</summary>
     static Play Open(string nodes)
     {
-        var play = SceneTests.ProjectWithAScene();
+        var play = Play.ProjectWithAScene();
         File.WriteAllText(SceneFile(play), "{\"background\": \"\", \"objects\": [], \"nodes\": " + nodes.Replace('\'', '"') + ", \"variables\": {}}");
         play.Start();
         play.Do("click /Canvas/Projects/ProjectButton(Clone)/Open", "click /Canvas/Scenes/Holder/SceneButton(Clone)/Script");
@@ -40,7 +40,7 @@ public class ScriptEditorTests
     [Fact]
     public void BuildLinkSaveAndReopenAGraph()
     {
-        using var play = SceneTests.ProjectWithAScene();
+        using var play = Play.ProjectWithAScene();
         play.Do("click /Canvas/Scenes/Holder/SceneButton(Clone)/Script");
         play.Do(Pop(150, 400, "Dialogue"));
         play.Do(Pop(150, 100, "Choice"));

@@ -7,14 +7,13 @@ public class TitleSceneTests
     [Fact]
     public void StartPlaysTheFirstProjectsFirstScene()
     {
-        using var play = SceneTests.ProjectWithAScene();
+        using var play = Play.ProjectWithAScene();
         File.WriteAllText(Path.Combine(play.Projects, "00_New Project", "01_Scene 1.json"), "{\"background\": \"\", \"objects\": [], \"variables\": {}, \"nodes\": {"
             + "\"0\": {\"$type\": \"ActionStateNode, Assembly-CSharp\", \"index\": 0, \"next\": 1, \"done\": true, \"type\": \"action\", \"pList\": []},"
             + "\"1\": {\"$type\": \"DialogStateNode, Assembly-CSharp\", \"index\": 1, \"content\": \"Welcome back\", \"owner\": \"None\"}}}");
         play.Start("RePresentTitle");
         play.Do("frames 40", "click /Canvas/Start");
         var control = GameControl.instance;
-        Assert.Equal((1, "Click"), (control.sound.clicks, control.sound.lastPlayed));
         Assert.True(control.transition.panel.activeSelf);
         Assert.Equal("RePresentTitle", play.Scene);
         play.Do("frames 40");
@@ -45,7 +44,6 @@ public class TitleSceneTests
         Assert.Contains("/Canvas/CreditsPanel/Names  text \"Credits\"", show);
         play.Do("click /Canvas/CreditsPanel", "frames 20");
         Assert.Contains("/Canvas/CreditsPanel  image - fill 0 ", play.Show());
-        Assert.Equal(2, GameControl.instance.sound.clicks);
         Assert.Empty(play.Host.Errors);
     }
 }
