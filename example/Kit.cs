@@ -104,10 +104,10 @@ static class Kit
     }
 
     /// <summary>Hooks target.method to a pointer event of go (pointerDown, pointerClick, pointerEnter...).</summary>
-    public static void On(GameObject go, Func<EventTrigger, UnityEngine.Events.UnityEventBase> pointerEvent, Object target, string method, object arg = null)
+    public static void On(GameObject go, Func<EventTrigger, UnityEngine.Events.UnityEventBase> pointerEvent, Object target, string method)
     {
         var trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
-        pointerEvent(trigger).AddPersistentListener(target, method, arg);
+        pointerEvent(trigger).AddPersistentListener(target, method);
     }
 
     /// <summary>A blank placeholder sprite (missing art).</summary>

@@ -26,9 +26,6 @@ public class DetectableAndPlayable : MonoBehaviour, IDetectableAndPlayable {
 	/// Records the parameters played as the object's current variable values.
 	/// </summary>
 	public virtual void playAction(int actionIndex, List<string> pList) {
-		if (actionIndex < 0 || actionIndex >= actions.Count || pList == null || actions [actionIndex].paramNames == null) {
-			return;
-		}
 		getVariables ();
 		string[] names = actions [actionIndex].paramNames;
 		for (int i = 0; i < names.Length && i < pList.Count; i++) {
@@ -48,7 +45,7 @@ public class DetectableAndPlayable : MonoBehaviour, IDetectableAndPlayable {
 		if (variables == null) {
 			variables = new Dictionary<string, ValueAndType> ();
 			foreach (MadAction action in actions) {
-				foreach (string paramName in action.paramNames ?? new string[0]) {
+				foreach (string paramName in action.paramNames) {
 					if (!variables.ContainsKey (paramName)) {
 						int i = variables.Count;
 						string value = variableValues != null && i < variableValues.Length ? variableValues [i] : string.Empty;
@@ -80,14 +77,14 @@ public class DetectableAndPlayable : MonoBehaviour, IDetectableAndPlayable {
 		getVariables ();
 		int i = 0;
 		foreach (ValueAndType v in variables.Values) {
-			if (variableValues != null && i < variableValues.Length) {
+			if (i < variableValues.Length) {
 				v.value = variableValues [i];
 			}
 			i++;
 		}
 		for (int a = 0; a < actions.Count; a++) {
 			string[] names = actions [a].paramNames;
-			if (names == null || names.Length == 0) {
+			if (names.Length == 0) {
 				continue;
 			}
 			List<string> values = new List<string> ();

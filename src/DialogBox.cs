@@ -69,14 +69,9 @@ public class DialogBox : MonoBehaviour {
 
 	public void hitNext() {
 		ScriptorSceneControl iterator = IteratorUtilities.iterator;
-		if (iterator == null || iterator.sceneStates == null || iterator.sceneStates.currentState == null) {
-			return;
-		}
 		if (openResponseField.gameObject.activeSelf) {
-			ChoiceStateNode choiceNode = iterator.sceneStates.currentState as ChoiceStateNode;
-			if (choiceNode != null && !string.IsNullOrEmpty (choiceNode.variableToChange)) {
-				GameControl.instance.variableManager.SetNewValueForVariableAndUpdate (choiceNode.variableToChange, openResponseField.text);
-			}
+			ChoiceStateNode choiceNode = (ChoiceStateNode)iterator.sceneStates.currentState;
+			GameControl.instance.variableManager.SetNewValueForVariableAndUpdate (choiceNode.variableToChange, openResponseField.text);
 		}
 		iterator.sceneStates.currentState.done = true;
 	}

@@ -33,14 +33,10 @@ public class GameControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Writes each file with its text (same index in both lists), making folders as needed.
+	/// Writes each file with its text (same index in both lists) into folders that already exist.
 	/// </summary>
 	public void writeAListOfFiles(List<string> paths, List<string> contents) {
 		for (int i = 0; i < paths.Count; i++) {
-			string folder = Path.GetDirectoryName(paths[i]);
-			if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder)) {
-				Directory.CreateDirectory(folder);
-			}
 			File.WriteAllText(paths[i], contents[i] ?? string.Empty);
 		}
 	}

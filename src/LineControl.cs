@@ -55,9 +55,6 @@ public class LineControl : MonoBehaviour {
 
 	public void setColor(bool isNormal) {
 		normal = isNormal;
-		if (myImage == null) {
-			myImage = GetComponent<Image> ();
-		}
 		myImage.color = isNormal ? normalColor : highlightColor;
 	}
 

@@ -43,7 +43,7 @@ public class LoadImageControl : MonoBehaviour {
 			}
 		}
 		foreach (FurnitureButtonControl button in FindObjectsOfType<FurnitureButtonControl> ()) {
-			if (button.foregroundImage != null && button.foregroundImage.sprite == sprite) {
+			if (button.foregroundImage.sprite == sprite) {
 				button.resizeMe ();
 			}
 		}

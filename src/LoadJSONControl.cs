@@ -18,9 +18,6 @@ public class LoadJSONControl : MonoBehaviour {
 	}
 
 	void Awake() {
-		if (library == null) {
-			library = GetComponent<ResourceLibrary> ();
-		}
 		string file = Path.Combine (Application.streamingAssetsPath, catalogueFile);
 		if (!File.Exists (file)) {
 			Debug.LogError ("No image catalogue at " + file);

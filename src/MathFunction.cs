@@ -8,13 +8,9 @@ public class MathFunction : MonoBehaviour {
 	public InputField field1;
 	public InputField field2;
 	public string operation;
-	public Text operationText;
 	public MathStateNode node;
 
 	public void Setup(MathStateNode mathNode) {
 		node = mathNode;
-		if (operationText != null) {
-			operationText.text = operation;
-		}
 	}
 }

@@ -1,7 +1,5 @@
 using SimpleJSON;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 
 /// <summary>
 /// One scene of a project. jsonText is its whole file: background, objects, nodes, variables.
@@ -30,11 +28,6 @@ public struct SceneInfo {
 		if (string.IsNullOrWhiteSpace(jsonText)) {
 			return new JObject();
 		}
-		try {
-			return JObject.Parse(jsonText);
-		} catch (JsonException e) {
-			Debug.LogError("Scene " + title + " is not valid JSON: " + e.Message);
-			return new JObject();
-		}
+		return JObject.Parse(jsonText);
 	}
 }

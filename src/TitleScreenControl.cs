@@ -80,7 +80,8 @@ public class TitleScreenControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sets the same hand-over flags as ProjectScreenControl.hitThisScene_play.
+	/// Plays the project's initial scene, or else its first, through SceneSaveLoad.playScene; a
+	/// project without scenes is not played.
 	/// </summary>
 	public void playThisProject(string projName) {
 		string sceneName = startSceneOf (SaveToPrefs.grabProjectByName (projName));

@@ -12,9 +12,6 @@ public class TransitionControl : MonoBehaviour {
 	public float fadeTime = 0.5f;
 	public float messageTime = 3f;
 
-	// Counts showings, so an older showing does not hide a newer one.
-	int showings;
-
 	void Start() {
 		panel.SetActive(false);
 	}
@@ -34,7 +31,6 @@ public class TransitionControl : MonoBehaviour {
 	}
 
 	IEnumerator showRoutine(Action callback) {
-		int me = ++showings;
 		messageText.text = string.Empty;
 		panel.SetActive(true);
 		float end = Time.time + fadeTime;
@@ -44,21 +40,16 @@ public class TransitionControl : MonoBehaviour {
 		if (callback != null) {
 			callback();
 		}
-		if (me == showings) {
-			panel.SetActive(false);
-		}
+		panel.SetActive(false);
 	}
 
 	IEnumerator messageRoutine(string text) {
-		int me = ++showings;
 		messageText.text = text;
 		panel.SetActive(true);
 		float end = Time.time + messageTime;
 		while (Time.time < end) {
 			yield return null;
 		}
-		if (me == showings) {
-			panel.SetActive(false);
-		}
+		panel.SetActive(false);
 	}
 }

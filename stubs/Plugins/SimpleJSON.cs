@@ -2,7 +2,6 @@
 // handed to Json.NET; a node wraps a JToken.
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -27,12 +26,7 @@ namespace SimpleJSON
 
         // A missing key or index gives an empty node (Value "", Count 0), never null.
         public JSONNode this[string key] => Wrap((token as JObject)?[key]);
-        public JSONNode this[int i] => Wrap(token switch
-        {
-            JArray a when i >= 0 && i < a.Count => a[i],
-            JObject o when i >= 0 && i < o.Count => o.Properties().ElementAt(i).Value,
-            _ => null,
-        });
+        public JSONNode this[int i] => Wrap(token is JArray a && i >= 0 && i < a.Count ? a[i] : null);
         public int Count => token is JContainer c ? c.Count : 0;
         public string Value => token is JValue v && v.Value != null
             ? v.Value is bool b ? (b ? "true" : "false") : System.Convert.ToString(v.Value, CultureInfo.InvariantCulture)

@@ -51,7 +51,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -127,15 +126,12 @@ namespace UnityEngine
             foreach (var c in transform.children.ToArray()) c.gameObject.Collect(list, includeInactive);
         }
 
-        public static GameObject Find(string name) =>
-            name.Contains('/') ? Engine.FindPath(name, true) : Engine.All(false).FirstOrDefault(g => g.name == name);
+        public static GameObject Find(string name) => Engine.All(false).FirstOrDefault(g => g.name == name);
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
-            bool found = false;
             if (activeInHierarchy)
-                foreach (var mb in components.OfType<MonoBehaviour>().ToArray()) found |= Engine.Send(mb, methodName);
-            if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                foreach (var mb in components.OfType<MonoBehaviour>().ToArray()) Engine.Send(mb, methodName);
         }
     }
 
@@ -144,7 +140,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -292,7 +287,7 @@ namespace UnityEngine
         public RequireComponent(Type type) { this.type = type; }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
     public enum TextAnchor { UpperLeft }
     public enum VerticalWrapMode { Truncate, Overflow }
 }

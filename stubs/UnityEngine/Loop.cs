@@ -19,7 +19,6 @@ namespace UnityEngine
         public static void Reset() => Engine.Reset();
         public static string StreamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static IReadOnlyList<GameObject> Roots => Engine.roots.Select(t => t.gameObject).ToList();
-        public static GameObject Find(string path) => Engine.FindPath(path, false);
         public static Vector2 ScreenCenter(GameObject go)
         {
             var r = ScreenRect(go);
@@ -36,7 +35,6 @@ namespace UnityEngine
         public static void ReleaseMouse(int button = 0) => Input.up[button] = true;
         public static void PressKey(KeyCode key) { Input.keysDown.Add(key); Input.keysUp.Add(key); }
         public static void Scroll(float delta) => Input.scroll = new Vector2(0, delta);
-        public static void Select(GameObject go) => UIInput.Select(go);
     }
 
     internal static class Engine
@@ -102,19 +100,6 @@ namespace UnityEngine
         }
         static List<MonoBehaviour> Behaviours() => All(false).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 
-        internal static GameObject FindPath(string path, bool activeOnly)
-        {
-            IEnumerable<Transform> level = roots;
-            Transform t = null;
-            foreach (var part in path.TrimStart('/').Split('/'))
-            {
-                t = level.FirstOrDefault(c => c.name == part && (!activeOnly || c.gameObject.activeSelf));
-                if (t == null) return null;
-                level = t.children;
-            }
-            return t.gameObject;
-        }
-
         // Lifecycle: Awake once the object is active in the scene, then OnEnable/OnDisable as it turns on or off.
         internal static void Refresh(Component c)
         {
@@ -128,8 +113,8 @@ namespace UnityEngine
             foreach (var c in go.Tree(true).SelectMany(g => g.components).ToList()) Refresh(c);
         }
 
-        // Calls a message (public or private, declared on the class or a base class); false if it has none.
-        internal static bool Send(MonoBehaviour mb, string message)
+        // Calls a message (public or private, declared on the class or a base class), if it has one.
+        internal static void Send(MonoBehaviour mb, string message)
         {
             var key = (mb.GetType(), message);
             if (!methods.TryGetValue(key, out var m))
@@ -138,10 +123,9 @@ namespace UnityEngine
                     m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 methods[key] = m;
             }
-            if (m == null) return false;
+            if (m == null) return;
             try { if (m.Invoke(mb, null) is IEnumerator routine) StartCoroutine(mb, routine); }
             catch (TargetInvocationException e) { LogException(e.InnerException); }
-            return true;
         }
 
         internal static void LogException(Exception e) => Console.Error.WriteLine(e);

@@ -26,7 +26,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string method, object arg = null) =>
             m_Calls.Add(new PersistentCall { target = target, method = method, arg = arg });
 
-        internal abstract bool HasListeners { get; }
         protected bool HasPersistent => m_Calls.Count > 0;
         protected void InvokePersistent(object[] dynamicArgs)
         {
@@ -68,7 +67,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> runtime = new List<UnityAction>();
         public void AddListener(UnityAction call) => runtime.Add(call);
-        internal override bool HasListeners => HasPersistent || runtime.Count > 0;
+        internal bool HasListeners => HasPersistent || runtime.Count > 0;
         public void Invoke()
         {
             if (muted) return;
@@ -82,7 +81,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> runtime = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        internal override bool HasListeners => HasPersistent || runtime.Count > 0;
         public void Invoke(T0 arg0)
         {
             if (muted) return;
@@ -202,11 +200,10 @@ namespace UnityEngine.UI
         {
             [SerializeField] string m_Text;
             [SerializeField] Sprite m_Image;
-            public OptionData() { }
             public OptionData(string text) { m_Text = text; }
             public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
-            public string text { get => m_Text; set => m_Text = value; }
-            public Sprite image { get => m_Image; set => m_Image = value; }
+            public string text => m_Text;
+            public Sprite image => m_Image;
         }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
@@ -215,7 +212,7 @@ namespace UnityEngine.UI
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
 
-        public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
+        public List<OptionData> options => m_Options;
         public int value
         {
             get => m_Value;
@@ -296,25 +293,10 @@ namespace UnityEngine.UI
         }
     }
 
-    // Cells of cellSize, left to right from the group's left edge and top-down from its origin.
-    public class GridLayoutGroup : LayoutGroup
+    // A grid's cell size; the scripts set it, and no grid here is given children to lay out.
+    public class GridLayoutGroup : MonoBehaviour
     {
         public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing;
-        protected override string Settings => cellSize + " " + spacing;
-        internal override void Arrange()
-        {
-            float width = ((RectTransform)transform).sizeDelta.x;
-            int columns = Math.Max(1, (int)((width + spacing.x) / (cellSize.x + spacing.x)));
-            var children = ActiveChildren();
-            for (int i = 0; i < children.Count; i++)
-            {
-                int col = i % columns, row = i / columns;
-                children[i].sizeDelta = cellSize;
-                children[i].anchoredPosition = new Vector2(
-                    -width / 2 + col * (cellSize.x + spacing.x) + cellSize.x / 2, -row * (cellSize.y + spacing.y) - cellSize.y / 2);
-            }
-        }
     }
 }
 
@@ -349,16 +331,13 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; private set; }
         public GameObject currentSelectedGameObject => UIInput.selected;
-        void OnEnable() { current = this; }
-        internal static void Clear() => current = null;
     }
 
     // Plain form of Unity's EventTrigger: one UnityEvent per pointer event.
     public class EventTrigger : MonoBehaviour
     {
-        public UnityEvent pointerDown = new UnityEvent(), pointerUp = new UnityEvent(), pointerClick = new UnityEvent(),
+        public UnityEvent pointerDown = new UnityEvent(), pointerClick = new UnityEvent(),
             pointerEnter = new UnityEvent(), pointerExit = new UnityEvent();
     }
 
@@ -367,15 +346,14 @@ namespace UnityEngine.EventSystems
     {
         internal static GameObject selected;
         static List<GameObject> hovered = new List<GameObject>();
-        static GameObject downTarget, clickTarget;
+        static GameObject clickTarget;
         static bool pressed;
 
         internal static void Reset()
         {
-            selected = downTarget = clickTarget = null;
+            selected = clickTarget = null;
             hovered.Clear();
             pressed = false;
-            EventSystem.Clear();
         }
 
         internal static void Dispatch()
@@ -388,7 +366,7 @@ namespace UnityEngine.EventSystems
             {
                 pressed = true;
                 // As in Unity, the press goes to the nearest object that takes it: a selectable or a pointer-down trigger.
-                downTarget = chain.FirstOrDefault(go => go.GetComponent<Selectable>() != null || go.GetComponents<EventTrigger>().Any(t => t.pointerDown.HasListeners));
+                var downTarget = chain.FirstOrDefault(go => go.GetComponent<Selectable>() != null || go.GetComponents<EventTrigger>().Any(t => t.pointerDown.HasListeners));
                 if (downTarget != null) Fire(downTarget, t => t.pointerDown);
                 var s = chain.Select(go => go.GetComponent<Selectable>()).FirstOrDefault(x => x != null);
                 Select(s != null && s.interactable && s.enabled ? s.gameObject : null);
@@ -397,10 +375,9 @@ namespace UnityEngine.EventSystems
             if (Input.GetMouseButtonUp(0) && pressed)
             {
                 pressed = false;
-                if (downTarget != null) Fire(downTarget, t => t.pointerUp);
                 var h = ClickHandler(chain);
                 if (h != null && h == clickTarget) Click(h);
-                downTarget = clickTarget = null;
+                clickTarget = null;
             }
             if (Input.GetKeyDown(KeyCode.Return)) EndEdit(selected);
         }
