@@ -110,17 +110,16 @@ public class ProjectTests
         Assert.Contains("/Canvas/InitialScene  dropdown 0 \"Intro\"", show);
 
         // Layout, script and play each open on the scene whose button was used, with the project screen's edits saved first.
-        string[] initial = { "Intro", "End", "Scene 3" };
-        int n = 0;
-        foreach (var (button, scene) in new[] { ("Layout", "sceneCreator"), ("Script", "scriptor"), ("Play", "ScenarioRunner") })
+        foreach (var (button, scene, initial, initialName) in new[] {
+            ("Layout", "sceneCreator", 1, "End"), ("Script", "scriptor", 2, "Scene 3"), ("Play", "ScenarioRunner", 0, "Intro") })
         {
             play.Start();
             play.Do("click " + List + "ProjectButton(Clone)/Open", "type /Canvas/TitleInput Ghost Manor", "type /Canvas/DescriptionInput " + button,
-                $"choose /Canvas/InitialScene {++n % 3}", "click " + Scenes + "SceneButton(Clone)[2]/" + button);
+                $"choose /Canvas/InitialScene {initial}", "click " + Scenes + "SceneButton(Clone)[2]/" + button);
             Assert.Equal((scene, "Scene 3"), (play.Scene, SceneSaveLoad.scriptorSaveName));
             file = Read(play, "00_Ghost Manor/00_Ghost Manor.json");
             Assert.Contains($"\"description\": \"{button}\"", file);
-            Assert.Contains($"\"initialSceneName\": \"{initial[n % 3]}\"", file);
+            Assert.Contains($"\"initialSceneName\": \"{initialName}\"", file);
         }
         play.Start();
         play.Do("click " + List + "ProjectButton(Clone)/Open", "click /Canvas/Back");

@@ -27,6 +27,12 @@ public class ScriptEditorTests
         return play;
     }
 
+    /// <summary>Opens a script of a choice sticker (index 2, with these fields) and the dialogues D (3) and E (4).</summary>
+    static Play OpenChoice(string choiceFields) => Open("{'0': {'$type': 'ActionStateNode, Assembly-CSharp', 'done': true, 'index': 0, 'next': -1, 'posY': -3.5}," +
+        "'2': {'$type': 'ChoiceStateNode, Assembly-CSharp', " + choiceFields + "'index': 2, 'posX': -6, 'posY': 3}," +
+        "'3': {'$type': 'DialogStateNode, Assembly-CSharp', 'name': 'D', 'index': 3, 'posX': 0, 'posY': 2}," +
+        "'4': {'$type': 'DialogStateNode, Assembly-CSharp', 'name': 'E', 'index': 4, 'posX': 3, 'posY': -2}}");
+
     static StateNode Node(int index) => StickerManager.instance.stickers.Single(s => s.myStateNode.index == index).myStateNode;
 
     static int Links() => Object.FindObjectsOfType<LineControl>().Count(l => l.to != null);
@@ -109,10 +115,7 @@ public class ScriptEditorTests
     [Fact]
     public void ChoiceOptionsKeepOneChoicePerLineThroughDeletes()
     {
-        using var play = Open("{'0': {'$type': 'ActionStateNode, Assembly-CSharp', 'done': true, 'index': 0, 'next': -1, 'posY': -3.5}," +
-            "'2': {'$type': 'ChoiceStateNode, Assembly-CSharp', 'index': 2, 'posX': -6, 'posY': 3}," +
-            "'3': {'$type': 'DialogStateNode, Assembly-CSharp', 'name': 'D', 'index': 3, 'posX': 0, 'posY': 2}," +
-            "'4': {'$type': 'DialogStateNode, Assembly-CSharp', 'name': 'E', 'index': 4, 'posX': 3, 'posY': -2}}");
+        using var play = OpenChoice("");
         string c = S + "Choice/Content/";
         play.Do($"click {c}Button(Clone)", $"click {c}Button(Clone)", $"click {c}Button(Clone)");
         Assert.Equal(3, ((ChoiceStateNode)Node(2)).choices.Count);
@@ -137,10 +140,7 @@ public class ScriptEditorTests
     [Fact]
     public void ALinkedChoiceSwitchesBetweenChoicesAndOpenResponse()
     {
-        using var play = Open("{'0': {'$type': 'ActionStateNode, Assembly-CSharp', 'done': true, 'index': 0, 'next': -1, 'posY': -3.5}," +
-            "'2': {'$type': 'ChoiceStateNode, Assembly-CSharp', 'openResponseHuh': true, 'index': 2, 'next': 3, 'posX': -6, 'posY': 3}," +
-            "'3': {'$type': 'DialogStateNode, Assembly-CSharp', 'name': 'D', 'index': 3, 'posX': 0, 'posY': 2}," +
-            "'4': {'$type': 'DialogStateNode, Assembly-CSharp', 'name': 'E', 'index': 4, 'posX': 3, 'posY': -2}}");
+        using var play = OpenChoice("'openResponseHuh': true, 'next': 3, ");
         string c = S + "Choice/Content/";
         var choice = (ChoiceStateNode)Node(2);
         Assert.Equal(1, Links());
