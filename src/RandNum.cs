@@ -2,7 +2,8 @@ using UnityEngine;
 
 public class RandNum : MonoBehaviour {
 	
-	int randomNum;
+	[HideInInspector]
+	public int randomNum;
 	int randMin, randMax;
 
 	[HideInInspector]
