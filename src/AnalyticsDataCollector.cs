@@ -36,7 +36,7 @@ public class AnalyticsDataCollector : MonoBehaviour {
     public void Send() {
         string time = DateTime.UtcNow.ToString().Replace(":", "_").Replace(" ", "_").Replace("/", "_");
         string json = Newtonsoft.Json.JsonConvert.SerializeObject(data, Newtonsoft.Json.Formatting.Indented);
-        string url = urlBase + "&json=" + WWW.EscapeURL(json.Trim())+"&file=studyproject/"+IteratorUtilities.iterator.JsonFileName+" __"+time+".json";
+        string url = urlBase + "&json=" + WWW.EscapeURL(json.Trim())+"&file="+WWW.EscapeURL("studyproject/"+IteratorUtilities.iterator.JsonFileName+" __"+time+".json");
         WWW www = new WWW(url);
         StartCoroutine(DoWWW(www));
     }
