@@ -25,7 +25,7 @@ public class ActionStateNode : StateNode
         actionTarget = obj;
         actionName = name;
         type = "action";
-        name = "Action Sticker";
+        this.name = "Action Sticker";
         pList = new List<string>();
     }
 
