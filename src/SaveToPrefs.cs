@@ -603,7 +603,7 @@ public class SaveToPrefs : ScriptableObject
 
     public static void editedSceneNow(string projName, string sceneName)
     {
-        DateTime time = System.DateTime.Now;
+        DateTime time = System.DateTime.UtcNow;
 
         string DateStr = time.ToString("yyyy-MM-dd\\Z");
         string TimeStr = time.ToString("HH:mm:ss\\Z");
