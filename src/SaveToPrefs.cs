@@ -397,11 +397,15 @@ public class SaveToPrefs : ScriptableObject
     }
 
     /// <summary>
-    /// Fails only when newTitle is already in use, which includes renaming a project to its own
-    /// title. Every project titled origTitle is renamed.
+    /// Fails when newTitle is already in use, which includes renaming a project to its own title,
+    /// or cannot be a folder or file name (such as "Act 1/2"). Every project titled origTitle is renamed.
     /// </summary>
     public static bool changeProjectTitle(string origTitle, string newTitle)
     {
+        if (newTitle.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+        {
+            return false;
+        }
         for (int i = 0; i < projectList.Count; i++)
         {
             if (projectList[i].title == newTitle)
@@ -540,13 +544,13 @@ public class SaveToPrefs : ScriptableObject
     }
 
     /// <summary>
-    /// Rejects an empty title, the project's own title, and any title already used by a scene. The
-    /// path prefix is recomputed from the list position, so index 0 gets "01_".
+    /// Rejects an empty title, one that cannot be a file name, the project's own title, and any title
+    /// already used by a scene. The path prefix is recomputed from the list position, so index 0 gets "01_".
     /// </summary>
     public static bool changeSceneTitle(string projName, string origTitle, string newTitle)
     {
         ProjectInfo temp = grabProjectByName(projName);
-        if (newTitle == string.Empty)
+        if (newTitle == string.Empty || newTitle.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
         {
             return false;
         }

@@ -202,6 +202,7 @@ public class ProjectTests
         SaveToPrefs.createProject("Park");
         Assert.False(SaveToPrefs.changeProjectTitle("Garden", "Park"));
         Assert.False(SaveToPrefs.changeProjectTitle("Garden", "Garden"));
+        Assert.False(SaveToPrefs.changeProjectTitle("Garden", "Act 1/2"));
         Assert.Equal(new[] { "Garden", "Park" }, SaveToPrefs.projectList.Select(p => p.title));
         Assert.True(SaveToPrefs.changeProjectTitle("Garden", "Yard"));
         Assert.Equal(new[] { "Yard", "Park" }, SaveToPrefs.projectList.Select(p => p.title));
@@ -209,7 +210,7 @@ public class ProjectTests
         // Scenes: no empty title, not the project's, not another scene's; the path follows the place.
         SaveToPrefs.addScene("Park", SaveToPrefs.createScene("01_Intro", Intro));
         SaveToPrefs.addScene("Park", SaveToPrefs.createScene("02_End", Intro));
-        foreach (string refused in new[] { "", "Park", "Intro" })
+        foreach (string refused in new[] { "", "Act 1/2", "Park", "Intro" })
             Assert.False(SaveToPrefs.changeSceneTitle("Park", "End", refused));
         Assert.True(SaveToPrefs.changeSceneTitle("Park", "End", "Finale"));
         Assert.Equal("02_Finale", SaveToPrefs.grabSceneByName("Park", "Finale").pathName);
