@@ -184,8 +184,9 @@ public class StickerManager : MonoBehaviour
             {
 
                 StickerControl stickerOver = whichStickerAmIOver();
-                // Dropping the link back onto its own sticker clears the node's connection.
-                if (stickerOver == draggingNode.sc)
+                // Dropping the link back onto its own sticker, or onto Start, which takes no input,
+                // clears the node's connection.
+                if (stickerOver == draggingNode.sc || (stickerOver != null && stickerOver.myType == StickerType.Start))
                 {
                     //try to remove the connection..
                     draggingNode.addConnection(null);

@@ -102,6 +102,10 @@ public class ScriptEditorTests
         Assert.Equal((2, -1), (Node(4).next, ((IfStateNode)Node(4)).nextF));
         Assert.Equal(3, Links());
 
+        // Dropped on Start, which takes no input, A's output links nowhere.
+        play.Do($"drag {a}/OutputNode {S}Start");
+        Assert.Equal((-1, 3), (Node(2).next, Links()));
+
         // Delete removes the selected sticker with its lines, but not the Start card nor while typing.
         play.Do($"click {test}", "key Delete", $"click {S}Start", "key Delete", $"type {a}/Content/InputField(Clone) Hi", "key Delete", "click /Canvas/Toolbar/Save");
         var nodes = Nodes(play);
