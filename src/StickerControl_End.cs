@@ -43,7 +43,7 @@ public class StickerControl_End : MonoBehaviour
         for (int i = 0; i < mylist.Count;i++)
         {
             tempNames.Add(mylist[i].title);
-            if(mylist[i].title == sn.nextScript)
+            if(sn != null && mylist[i].title == sn.nextScript)
             {
                 // Offset by one because "None" sits at index 0; an unmatched name stays at 0.
                 firstDropdownToValue = i + 1;
@@ -106,7 +106,7 @@ public class StickerControl_End : MonoBehaviour
     private void redoDependencies()
     {
         // Transition text is hidden when no next scene is set.
-        var hasNext = sn.nextScript != "None";
+        var hasNext = sn != null && sn.nextScript != "None";
         subtitleText2.gameObject.SetActive(hasNext);
         spokenTextField.gameObject.SetActive(hasNext);
         sc.resetHeight();
