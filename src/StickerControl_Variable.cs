@@ -36,7 +36,7 @@ public class StickerControl_Variable : MonoBehaviour {
 
 		// The variable type comes from the name stored in the node. It controls the type label and
 		// the Randomize button.
-		variableType = VariableControl.getVariableAtom (sn.owner).type;
+		variableType = VariableControl.getVariableAtom (sn != null ? sn.owner : null).type;
 
 		subtitleText1 = sc.addText();
 		subtitleText1.text = "Variable Name:";
@@ -93,7 +93,7 @@ public class StickerControl_Variable : MonoBehaviour {
 		}
 
 		// The name may now refer to a different variable, so the type is looked up again.
-		variableType = VariableControl.getVariableAtom (sn.owner).type;
+		variableType = VariableControl.getVariableAtom (sn != null ? sn.owner : null).type;
 
 		//ho boy, reformat its size...
 		Canvas.ForceUpdateCanvases();
@@ -141,7 +141,7 @@ public class StickerControl_Variable : MonoBehaviour {
 	}
 
 	public void redoDependencies() {
-		variableType = VariableControl.getVariableAtom (sn.owner).type;
+		variableType = VariableControl.getVariableAtom (sn != null ? sn.owner : null).type;
 
 		// Randomize is offered only for boolean, float and integer variables.
 		randomButton.gameObject.SetActive( variableType == VarType.Boolean || variableType == VarType.Float || variableType == VarType.Int );
