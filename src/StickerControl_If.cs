@@ -68,7 +68,10 @@ public class StickerControl_If : MonoBehaviour
 
     public void field1Changed(string value)
     {
-        sn.sym = value;
+        if (sn != null)
+        {
+            sn.sym = value;
+        }
 
         redoDependencies();
     }
