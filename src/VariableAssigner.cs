@@ -73,6 +73,7 @@ public class VariableAssigner : MonoBehaviour {
                 {
                     Text clone = Instantiate(start) as Text;
                     clone.transform.SetParent(start.transform.parent.Find("Varis"));
+                    clone.name = v;
                     vNames.Add(clone);
                     // Rows step down by ySpace, and the first row sits at y = -150.
                     clone.transform.localPosition = new Vector3(xSpace - 300, -ySpace * (vNames.Count - 1) - 150, 0);
@@ -105,8 +106,8 @@ public class VariableAssigner : MonoBehaviour {
 
     /// <summary>
     /// Relies on currentVaris being enumerated in insertion order, so that count matches the order
-    /// of variableValues. Label text is used as the key, so a dotted variable name must not have
-    /// been shortened.
+    /// of variableValues. The label's name, the full variable name, is the key, since its text may
+    /// show a dotted name shortened.
     /// </summary>
     public void SaveValues()
     {
@@ -117,7 +118,7 @@ public class VariableAssigner : MonoBehaviour {
         {
             if (target != null)
             {
-                target.variables[k.text].value = currentVaris[k].text;
+                target.variables[k.name].value = currentVaris[k].text;
                 target.variableValues[count] = currentVaris[k].text;
                 count++;
             }
