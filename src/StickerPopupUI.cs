@@ -31,6 +31,7 @@ public class StickerPopupUI : MonoBehaviour {
     void OnMouseDown()
     {
         dragBeginDiff = this.transform.parent.transform.position - Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        isDragging = true;
         if (!showMargin)
         {
         }
