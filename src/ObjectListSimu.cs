@@ -106,6 +106,7 @@ public class ObjectListSimu : MonoBehaviour
         hasntRun = false;
         objParamDict.Clear();
         charNameList.Clear();
+        ownerList.Clear();
         speakingAssets.Clear();
         NPCPD[] peds = lev.GetComponentsInChildren<NPCPD>();
 
