@@ -254,11 +254,10 @@ public class BookNavigation : MonoBehaviour
 				created.GetComponent<AdjustableObject>().inBook = false;
 		}
 
-		// placedGameObject is called every frame while created is set. It destroys created and
-		// leaves it null, so the tube item is committed on the first frame it exists.
+		// While created waits in the creation slot ("tube") it is held there, so it can be renamed;
+		// it is placed when dragged out and released.
 		if (created != null)
 		{
-			placedGameObject();
 			if (created.GetComponent<AdjustableObject>().inTube)
 			{
 				created.transform.position = creatorPos.transform.position;
@@ -312,13 +311,13 @@ public class BookNavigation : MonoBehaviour
     }
 
 	/// <summary>
-	/// Commits the item being held. It swaps in a fresh copy, puts that copy at the front of
-	/// sceneGOs, lays out z again, and moves the "circle" handles from the previous selection to
-	/// the new one.
+	/// Commits the item being held once it has left the creation slot. It swaps in a fresh copy,
+	/// puts that copy at the front of sceneGOs where it was dropped, lays out z again, and moves the
+	/// "circle" handles from the previous selection to the new one.
 	/// </summary>
 	public void placedGameObject()
 	{
-		if (created != null)
+		if (created != null && !created.GetComponent<AdjustableObject>().inTube)
 		{
 			// The copy takes over the name before the original is destroyed. Destroy runs at the
 			// end of the frame, so both objects exist until then.
@@ -340,7 +339,7 @@ public class BookNavigation : MonoBehaviour
 			grabbed = false;
 			grabbing = false;
 			holding = false;
-			created2.transform.position = new Vector3(0, 0, gPosZ);
+			created2.transform.position = new Vector3(created2.transform.position.x, created2.transform.position.y, gPosZ);
 			arrangeGOZ();
 
 			AdjustableObject adjustable = created2.GetComponent<AdjustableObject>();

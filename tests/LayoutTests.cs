@@ -92,6 +92,21 @@ public class LayoutTests
     }
 
     [Fact]
+    public void ABookItemWaitsInTheSlotToBeNamedAndIsPlacedWhereDropped()
+    {
+        using var play = Creator();
+        var book = BookNavigation.instance;
+        var made = book.CreateObject(new GameObject("Chair"));
+        play.Do("type /Canvas/Creator/ReferenceName Seat", "mouse 640 360");
+        Assert.DoesNotContain("/Objects/Chair(1)", play.Show());
+        book.GrabbedGO(made); // what pressing it does
+        play.Do("mouse 712 432", "release");
+        Assert.Contains("/SceneControl/Objects/Chair(1)  Chair  at (1, 1, ", play.Show());
+        Assert.Equal("Seat", book.sceneGOs.Single().GetComponent<GenericObjectActions>().refrenceName);
+        Assert.False(book.sceneGOs[0].GetComponent<AdjustableObject>().inTube);
+    }
+
+    [Fact]
     public void LayerButtonsReorderFrontFirstAndRewriteZ()
     {
         using var play = Creator();
