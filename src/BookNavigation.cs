@@ -238,7 +238,7 @@ public class BookNavigation : MonoBehaviour
 	/// <summary>
 	/// The order of steps matters here. Placement is attempted before the drag code runs.
 	/// Delete/Backspace removes grabbedGO, which is whatever was selected last, even when nothing
-	/// is being dragged.
+	/// is being dragged, unless the key is editing the creation panel's name field.
 	/// </summary>
 	void Update()
 	{
@@ -272,7 +272,7 @@ public class BookNavigation : MonoBehaviour
 			}
 		}
 
-		if(Input.GetKeyUp(KeyCode.Delete) || Input.GetKeyUp(KeyCode.Backspace))
+		if((Input.GetKeyUp(KeyCode.Delete) || Input.GetKeyUp(KeyCode.Backspace)) && !creatorPos.transform.parent.GetComponentInChildren<InputField>(true).isFocused)
         {
 			DeleteLastFocusedObject();
         }

@@ -66,8 +66,9 @@ public class LayoutTests
         play.Do("click /Canvas/Layers/Adjust", "click /Canvas/Layers/LockX", "mouse 640 360", "press", "mouse 712 432", "release",
             "click /Canvas/Layers/LockX", "click /Canvas/Layers/LockY", "mouse 640 432", "press", "mouse 712 360", "release");
         Assert.Contains("/Table(1)  Table  at (1, 1, ", play.Show());
-        // Locked in the layer list, it no longer moves; hidden, Chair(1) leaves the scene.
-        play.Do($"click {Entry}/Locked", "mouse 712 432", "press", "mouse 640 360", "release", $"click {Entry}[1]/Visible");
+        // A backspace in the name field deletes no object. Locked in the layer list, it no longer
+        // moves; hidden, Chair(1) leaves the scene.
+        play.Do("click /Canvas/Creator/ReferenceName", "key Backspace", $"click {Entry}/Locked", "mouse 712 432", "press", "mouse 640 360", "release", $"click {Entry}[1]/Visible");
         show = play.Show();
         Assert.Contains("/Table(1)  Table  at (1, 1, ", show);
         Assert.Contains(Entry + "/Locked  toggle \"lock\" on", show);

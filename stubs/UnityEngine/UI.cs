@@ -179,6 +179,7 @@ namespace UnityEngine.UI
         public Text textComponent;   // shows the text (scripts count its lines)
         [SerializeField] string m_Text = "";
         internal bool editing;
+        public bool isFocused => editing;
         public string text
         {
             get => m_Text;
