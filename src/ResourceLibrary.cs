@@ -151,9 +151,9 @@ public class ResourceLibrary : MonoBehaviour
 				foreach(var t in notTags) {
 					if(tag == t)
 					{
-						// For images an excluded tag resets the count to zero, but later matching
-						// tags can still raise it again.
-						matchCount = 0;
+						// For images an excluded tag drops the count so low that no later matching
+						// tag can raise it again.
+						matchCount = int.MinValue;
 					}
 				}
 			}

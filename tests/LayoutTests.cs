@@ -173,9 +173,11 @@ public class LayoutTests
         Assert.Contains("Stool", furniture);
         Assert.Contains("Crate", furniture);
         Assert.DoesNotContain("Bust", furniture); // heads are kept apart
+        library.Add("Bench", (Sprite)null, new[] { "Custom", "Embrace", "Actors" }, "g4", "Images/Chair.png"); // excluded tag first
         var plain = library.GetStringList("Embrace/Actors", "Custom");
         Assert.Equal(12, plain.Count);
         Assert.DoesNotContain("Stool", plain);
+        Assert.DoesNotContain("Bench", plain);
         Assert.DoesNotContain("Crate", plain);
         Assert.Empty(library.GetStringList("Embrace/Characters", ""));
     }
