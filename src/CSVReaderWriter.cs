@@ -29,7 +29,7 @@ public class CSVReaderWriter : MonoBehaviour {
 
     public static List<List<string>> SplitCsvGrid(string csvText)
     {
-        string[] lines = csvText.TrimEnd("\n"[0]).Split("\n"[0]);
+        string[] lines = csvText.Replace("\r\n", "\n").TrimEnd("\n"[0]).Split("\n"[0]);
 
         // find the max number of columns for spliting up lines
         int maxcolumns = 0;
@@ -93,7 +93,7 @@ public class CSVReaderWriter : MonoBehaviour {
     public List<string> GetObjectsTags(string objectName)
     {
         int index = NameIndex(objectName);
-        if(index > 0)
+        if(index >= 0)
         {
             List<string> list = new List<string>(grid[index]);
             list.RemoveAt(0);

@@ -194,5 +194,9 @@ public class LayoutTests
         CSVReaderWriter.instance.PullCSV();
         CSVReaderWriter.instance.SaveCSV();
         Assert.Equal("name,tags\nChair,wood\n", File.ReadAllText(csv)); // no row gained
+        File.WriteAllText(csv, "Chair,wood\r\nTable,oak\r\n"); // no header, Windows line ends
+        CSVReaderWriter.instance.PullCSV();
+        Assert.Equal(new[] { "wood" }, CSVReaderWriter.instance.GetObjectsTags("Chair"));
+        Assert.Equal(new[] { "oak" }, CSVReaderWriter.instance.GetObjectsTags("Table"));
     }
 }
