@@ -1120,7 +1120,7 @@ public class BookNavigation : MonoBehaviour
 			}
 			else
             {
-				AdjustableObject adjustableObj = thing.GetComponentInChildren<AdjustableObject>();
+				AdjustableObject adjustableObj = thing.GetComponentInChildren<AdjustableObject>(true);
 				if (adjustableObj != null && adjustableObj.name.ToLower().StartsWith(start.ToLower()))
                 {
 					newObjects.Add(thing);
