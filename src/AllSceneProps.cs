@@ -209,10 +209,10 @@ public static class AllSceneProps
     }
     public static GameObject getCharactereByIndex(int id)
     {
-        // Reads the furniture list, not the character list; an id at or past the count gives null.
-        if (AllFurnitureList.Count > id)
+        // An id at or past the count gives null.
+        if (AllCharacterList.Count > id)
         {
-            return AllFurnitureList[id];
+            return AllCharacterList[id];
         }
         return null;
     }
