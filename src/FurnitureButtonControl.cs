@@ -84,7 +84,7 @@ public class FurnitureButtonControl : MonoBehaviour {
 
     public void resizeMe()
     {
-        if (amBackground)
+        if (amBackground || foregroundImage.sprite == null)
             return;
 
         float maxH = 95;
