@@ -66,8 +66,9 @@ public class LayoutTests
         play.Do("click /Canvas/Layers/Adjust", "click /Canvas/Layers/LockX", "mouse 640 360", "press", "mouse 712 432", "release",
             "click /Canvas/Layers/LockX", "click /Canvas/Layers/LockY", "mouse 640 432", "press", "mouse 712 360", "release");
         Assert.Contains("/Table(1)  Table  at (1, 1, ", play.Show());
-        // Locked in the layer list, it no longer moves; hidden, Chair(1) leaves the scene.
-        play.Do($"click {Entry}/Locked", "mouse 712 432", "press", "mouse 640 360", "release", $"click {Entry}[1]/Visible");
+        // A backspace in the name field deletes no object. Locked in the layer list, it no longer
+        // moves; hidden, Chair(1) leaves the scene.
+        play.Do("click /Canvas/Creator/ReferenceName", "key Backspace", $"click {Entry}/Locked", "mouse 712 432", "press", "mouse 640 360", "release", $"click {Entry}[1]/Visible");
         show = play.Show();
         Assert.Contains("/Table(1)  Table  at (1, 1, ", show);
         Assert.Contains(Entry + "/Locked  toggle \"lock\" on", show);
@@ -89,6 +90,21 @@ public class LayoutTests
         BookNavigation.usedNames.Add("Chair(2)");
         string Place(string resource) { book.CreateAndPlaceObject(resource); return book.grabbedGO.name; }
         Assert.Equal(new[] { "Chair(1)", "Chair(3)", "Table(1)", "Chair(4)" }, new[] { Place("Chair"), Place("Chair"), Place("Table"), Place("Chair") });
+    }
+
+    [Fact]
+    public void ABookItemWaitsInTheSlotToBeNamedAndIsPlacedWhereDropped()
+    {
+        using var play = Creator();
+        var book = BookNavigation.instance;
+        var made = book.CreateObject(new GameObject("Chair"));
+        play.Do("type /Canvas/Creator/ReferenceName Seat", "mouse 640 360");
+        Assert.DoesNotContain("/Objects/Chair(1)", play.Show());
+        book.GrabbedGO(made); // what pressing it does
+        play.Do("mouse 712 432", "release");
+        Assert.Contains("/SceneControl/Objects/Chair(1)  Chair  at (1, 1, ", play.Show());
+        Assert.Equal("Seat", book.sceneGOs.Single().GetComponent<GenericObjectActions>().refrenceName);
+        Assert.False(book.sceneGOs[0].GetComponent<AdjustableObject>().inTube);
     }
 
     [Fact]
@@ -157,9 +173,11 @@ public class LayoutTests
         Assert.Contains("Stool", furniture);
         Assert.Contains("Crate", furniture);
         Assert.DoesNotContain("Bust", furniture); // heads are kept apart
+        library.Add("Bench", (Sprite)null, new[] { "Custom", "Embrace", "Actors" }, "g4", "Images/Chair.png"); // excluded tag first
         var plain = library.GetStringList("Embrace/Actors", "Custom");
         Assert.Equal(12, plain.Count);
         Assert.DoesNotContain("Stool", plain);
+        Assert.DoesNotContain("Bench", plain);
         Assert.DoesNotContain("Crate", plain);
         Assert.Empty(library.GetStringList("Embrace/Characters", ""));
     }
@@ -176,5 +194,9 @@ public class LayoutTests
         CSVReaderWriter.instance.PullCSV();
         CSVReaderWriter.instance.SaveCSV();
         Assert.Equal("name,tags\nChair,wood\n", File.ReadAllText(csv)); // no row gained
+        File.WriteAllText(csv, "Chair,wood\r\nTable,oak\r\n"); // no header, Windows line ends
+        CSVReaderWriter.instance.PullCSV();
+        Assert.Equal(new[] { "wood" }, CSVReaderWriter.instance.GetObjectsTags("Chair"));
+        Assert.Equal(new[] { "oak" }, CSVReaderWriter.instance.GetObjectsTags("Table"));
     }
 }
