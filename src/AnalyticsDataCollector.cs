@@ -46,6 +46,7 @@ public class AnalyticsDataCollector : MonoBehaviour {
         if (www.error != null) {
             Debug.Log("Web error: " + www.error);
         }
+        www.Dispose();
     }
 
 }

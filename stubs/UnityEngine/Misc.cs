@@ -24,7 +24,7 @@ namespace UnityEngine
     }
 
     // Fetches http(s) URLs (GET) and file:// URLs or plain paths for real, in the background.
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         static readonly HttpClient http = new HttpClient();
         volatile bool done;
@@ -49,6 +49,7 @@ namespace UnityEngine
         public bool isDone => done;
         public string error { get; private set; }
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
+        public void Dispose() { } // the response is released when the fetch ends
     }
 
     public enum TextureFormat { DXT1 = 10 }
