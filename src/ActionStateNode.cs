@@ -79,7 +79,7 @@ public class ActionStateNode : StateNode
                 List<string> passedParams = new List<string>();
                 foreach (string s in pList)
                 {
-                    passedParams.Add(((object)s).ToString());
+                    passedParams.Add(s.ToString());
                 }
       
                 dp.playAction(dp.getIndex(actionName), passedParams);

@@ -198,10 +198,9 @@ public static class AllSceneProps
     }
     public static bool getCharacter(string name, out GameObject go)
     {
-        string charName = name;
-        if (AllCharacterDict.ContainsKey(charName))
+        if (AllCharacterDict.ContainsKey(name))
         {
-            go = AllCharacterDict[charName];
+            go = AllCharacterDict[name];
             return true;
         }
         go = null;

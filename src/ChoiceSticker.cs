@@ -143,12 +143,10 @@ public class ChoiceSticker : MonoBehaviour
     /// </summary>
     public void ScaleSize(float amt)
     {
-        RectTransform face = stickerFace;
-        face.localPosition += new Vector3(0f, -amt, 0f);
+        stickerFace.localPosition += new Vector3(0f, -amt, 0f);
         background.localScale += new Vector3(0f, amt * 2, 0f);
         background.localPosition += new Vector3(0f, -amt, 0f);
-        RectTransform temp = choiceHolder;
-        temp.localPosition += new Vector3(0f, amt, 0f);
+        choiceHolder.localPosition += new Vector3(0f, amt, 0f);
     }
 
     public void AddAllFromNode(ChoiceStateNode csn)

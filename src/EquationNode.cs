@@ -284,7 +284,7 @@ class EquationNode
 			
 			if(t_atom.type == VarType.Int)
 			{
-				return (float)(t_atom.intVal);
+				return t_atom.intVal;
 			}
 		}
 

@@ -26,13 +26,11 @@ public class PopupStickerManager : MonoBehaviour {
 	}
 	
 	Vector3 getMousePos(float z) {
-		Vector2 tempPos = Camera.main. ScreenToWorldPoint(Input.mousePosition);
-
 		Transform parentT = sm.stickerHolder.parent; // set to parent
 
 		// Offset by the sticker holder's parent so the sticker lands in that parent's space rather
 		// than world space.
-		tempPos = Camera.main. ScreenToWorldPoint(Input.mousePosition)-parentT.position; // live with widgets holding us
+		Vector2 tempPos = Camera.main. ScreenToWorldPoint(Input.mousePosition)-parentT.position; // live with widgets holding us
 
 		return new Vector3 (tempPos.x, tempPos.y, z);
 	}

@@ -372,6 +372,6 @@ public static class Extensions
     public static bool IsNullOrEmpty<T>(
         this List<T> enumerable)
     {
-        return enumerable == null ? true : enumerable.Count <= 0 ? true : false;
+        return enumerable == null || enumerable.Count <= 0;
     }
 }

@@ -373,7 +373,7 @@ public class StickerManager : MonoBehaviour
         {
             StateNode theStart = new ActionStateNode();
             theStart.done = true;
-            createStickerGO(theStart as ActionStateNode);
+            createStickerGO(theStart);
 
             StateFactory.index = Mathf.Max(theStart.index, StateFactory.index);
         }

@@ -71,7 +71,7 @@ public class VariableAssigner : MonoBehaviour {
                 float s = Screen.height / 4f;
                 foreach (string v in variables.Keys)
                 {
-                    Text clone = Instantiate(start) as Text;
+                    Text clone = Instantiate(start);
                     clone.transform.SetParent(start.transform.parent.Find("Varis"));
                     clone.name = v;
                     vNames.Add(clone);
@@ -89,7 +89,7 @@ public class VariableAssigner : MonoBehaviour {
                     {
                         clone.text = v;
                     }
-                    GameObject NewInputField = Instantiate(inputFieldInstance) as GameObject;
+                    GameObject NewInputField = Instantiate(inputFieldInstance);
 
                     NewInputField.transform.parent = start.transform.parent.Find("Varis");
                     NewInputField.transform.localPosition = new Vector3(clone.transform.localPosition.x + 210, clone.transform.localPosition.y, 0);

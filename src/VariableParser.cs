@@ -51,8 +51,7 @@ public class VariableParser : MonoBehaviour {
 	public static string parseToString(string variableString)
 	{
 		EquationNode equationN =  new EquationNode();
-		string sashay = equationN.getStringValue(variableString);
-		return sashay ;
+		return equationN.getStringValue(variableString);
 	}
 
 	public static bool parseToBool(string variableString)
