@@ -405,8 +405,8 @@ public class BookNavigation : MonoBehaviour
 
 		if (pagesOn == BookIn.Object)
 		{
-			foreach (ExtendAndRetract tron in extenders)
-				tron.Toggle();
+			foreach (ExtendAndRetract extender in extenders)
+				extender.Toggle();
 		}
 		else
 		{
@@ -438,8 +438,8 @@ public class BookNavigation : MonoBehaviour
 
 		if (pagesOn == BookIn.Background)
 		{
-			foreach (ExtendAndRetract tron in extenders)
-				tron.Toggle();
+			foreach (ExtendAndRetract extender in extenders)
+				extender.Toggle();
 		}
 		else
 		{
@@ -465,8 +465,8 @@ public class BookNavigation : MonoBehaviour
 
 	public void ToggleExtenders()
 	{
-		foreach (ExtendAndRetract tron in extenders)
-			tron.Toggle();
+		foreach (ExtendAndRetract extender in extenders)
+			extender.Toggle();
 
 		extended = extenders[0].extended;
 		RefreshPage();
@@ -478,8 +478,8 @@ public class BookNavigation : MonoBehaviour
 
 		if (pagesOn == BookIn.Character)
 		{
-			foreach (ExtendAndRetract tron in extenders)
-				tron.Toggle();
+			foreach (ExtendAndRetract extender in extenders)
+				extender.Toggle();
 		}
 		else
 		{

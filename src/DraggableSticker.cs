@@ -41,9 +41,9 @@ public class DraggableSticker : MonoBehaviour
             }
         }
 
-        ChoiceSticker temp1 = GetComponent<ChoiceSticker>();
+        ChoiceSticker choiceSticker = GetComponent<ChoiceSticker>();
 
-        if (temp1 != null)
+        if (choiceSticker != null)
         {
             ChoiceStateNode nn = (ChoiceStateNode)state;
           

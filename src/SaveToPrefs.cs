@@ -143,8 +143,8 @@ public class SaveToPrefs : ScriptableObject
         }
         Directory.CreateDirectory(mainDirectory);
 
-        List<string> localBackupForPCMac = new List<string>();
-        List<string> localLinkForPCMac = new List<string>();
+        List<string> filePaths = new List<string>();
+        List<string> fileContents = new List<string>();
 
         for (int i = 0; i < projectList.Count; i++)
         {
@@ -163,8 +163,8 @@ public class SaveToPrefs : ScriptableObject
             projectList[i] = savedPI;
             // The project file always uses "00_", so it sorts ahead of scene files, which start at
             // "01_".
-            localBackupForPCMac.Add(projDirectory + Path.DirectorySeparatorChar + "00_" + projectList[i].title + ".json");
-            localLinkForPCMac.Add(projectList[i].recreateJSON());
+            filePaths.Add(projDirectory + Path.DirectorySeparatorChar + "00_" + projectList[i].title + ".json");
+            fileContents.Add(projectList[i].recreateJSON());
             for (int j = 0; j < projectList[i].sceneList.Count; j++)
             {
                 int count = j + 1;
@@ -177,14 +177,14 @@ public class SaveToPrefs : ScriptableObject
                 savedSI.pathName = sceneSpot + savedSI.title;
                 projectList[i].sceneList[j] = savedSI;
                 writeToFile(projDirectory + Path.DirectorySeparatorChar + sceneSpot + projectList[i].sceneList[j].title + ".json", projectList[i].sceneList[j].jsonText);
-                localBackupForPCMac.Add(projDirectory + Path.DirectorySeparatorChar + sceneSpot + projectList[i].sceneList[j].title + ".json");
-                localLinkForPCMac.Add(projectList[i].sceneList[j].jsonText);
+                filePaths.Add(projDirectory + Path.DirectorySeparatorChar + sceneSpot + projectList[i].sceneList[j].title + ".json");
+                fileContents.Add(projectList[i].sceneList[j].jsonText);
             }
         }
 
         // The path list and the content list are index-aligned: entry k of one belongs with entry
         // k of the other.
-        GameControl.instance.writeAListOfFiles(localBackupForPCMac, localLinkForPCMac);
+        GameControl.instance.writeAListOfFiles(filePaths, fileContents);
     }
     /// <summary>
     /// Writes a single scene in place using the stored pathName, without renumbering or touching

@@ -325,46 +325,46 @@ public class StickerControl : MonoBehaviour {
     public InputField addInputField()
     {
         GameObject newIFGO = Instantiate(Resources.Load("Stickers/Components/InputField")) as GameObject;
-        RectTransform ddrt = newIFGO.GetComponent<RectTransform>();
-        ddrt.SetParent(contentHolder);
-        ddrt.localScale = Vector3.one;
+        RectTransform rt = newIFGO.GetComponent<RectTransform>();
+        rt.SetParent(contentHolder);
+        rt.localScale = Vector3.one;
 
-        InputField dd = newIFGO.GetComponent<InputField>();
-        return dd;
+        InputField field = newIFGO.GetComponent<InputField>();
+        return field;
     }
 
     public Toggle addToggle()
     {
         GameObject newTGO = Instantiate(Resources.Load("Stickers/Components/Toggle")) as GameObject;
-        RectTransform ddrt = newTGO.GetComponent<RectTransform>();
-        ddrt.SetParent(contentHolder);
-        ddrt.localScale = Vector3.one;
+        RectTransform rt = newTGO.GetComponent<RectTransform>();
+        rt.SetParent(contentHolder);
+        rt.localScale = Vector3.one;
 
-        Toggle dd = newTGO.GetComponent<Toggle>();
-        return dd;
+        Toggle toggle = newTGO.GetComponent<Toggle>();
+        return toggle;
     }
 
     public Button addButton()
     {
         GameObject newBGO = Instantiate(Resources.Load("Stickers/Components/Button")) as GameObject;
-        RectTransform ddrt = newBGO.GetComponent<RectTransform>();
-        ddrt.SetParent(contentHolder);
-        ddrt.localScale = Vector3.one;
+        RectTransform rt = newBGO.GetComponent<RectTransform>();
+        rt.SetParent(contentHolder);
+        rt.localScale = Vector3.one;
 
-        Button dd = newBGO.GetComponent<Button>();
-        return dd;
+        Button button = newBGO.GetComponent<Button>();
+        return button;
     }
 
     public Text addText()
     {
         GameObject newTGO = Instantiate(Resources.Load("Stickers/Components/Text")) as GameObject;
-        RectTransform ddrt = newTGO.GetComponent<RectTransform>();
-        ddrt.SetParent(contentHolder);
-        ddrt.localScale = Vector3.one;
+        RectTransform rt = newTGO.GetComponent<RectTransform>();
+        rt.SetParent(contentHolder);
+        rt.localScale = Vector3.one;
 
-        Text dd = newTGO.GetComponent<Text>();
-        dd.text = string.Empty;
-        return dd;
+        Text label = newTGO.GetComponent<Text>();
+        label.text = string.Empty;
+        return label;
     }
 
     //UI stuff

@@ -388,25 +388,25 @@ public class StickerControl_Choice : MonoBehaviour
             // Looked up every refresh so the label follows both renames and changes in variable
             // type; anything not matched below shows "doesn't exist".
             variableType = VariableControl.getVariableAtom(sn.variableToChange).type;
-            string printy = "doesn't exist";
+            string typeString = "doesn't exist";
             if (variableType == VarType.Boolean)
             {
-                printy = "boolean";
+                typeString = "boolean";
             }
             if (variableType == VarType.Float)
             {
-                printy = "float";
+                typeString = "float";
             }
             if (variableType == VarType.Int)
             {
-                printy = "integer";
+                typeString = "integer";
             }
             if (variableType == VarType.String)
             {
-                printy = "string";
+                typeString = "string";
             }
 
-            variableTypeTitle.text = "(" + printy + ")";
+            variableTypeTitle.text = "(" + typeString + ")";
         }
 
         // Keeps the Add Option button below newly added option lines.
