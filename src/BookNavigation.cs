@@ -629,16 +629,15 @@ public class BookNavigation : MonoBehaviour
 
 		if (furn != null)
 		{
-			var newFurn = furn;
-            newFurn.SetActive(true);
+            furn.SetActive(true);
 			var b = Instantiate(buttonPrefab);
             if (characterBook)
 			{
-				NPCPD npc = newFurn.AddComponent<NPCPD>();
+				NPCPD npc = furn.AddComponent<NPCPD>();
 
-				PlayerPD player = newFurn.AddComponent<PlayerPD>();
+				PlayerPD player = furn.AddComponent<PlayerPD>();
 			}
-			DetectableAndPlayable[] all = newFurn.GetComponentsInChildren<DetectableAndPlayable>();
+			DetectableAndPlayable[] all = furn.GetComponentsInChildren<DetectableAndPlayable>();
 			if (all != null)
 			{
 
@@ -647,9 +646,9 @@ public class BookNavigation : MonoBehaviour
 					dp.enabled = false;
 				}
 			}
-			b.GetComponent<Button>().onClick.AddListener(delegate { CreateO(newFurn); });
+			b.GetComponent<Button>().onClick.AddListener(delegate { CreateO(furn); });
 
-			b.GetComponent<Button>().image.sprite = newFurn.GetComponent<SpriteRenderer>().sprite;
+			b.GetComponent<Button>().image.sprite = furn.GetComponent<SpriteRenderer>().sprite;
 			b.GetComponentInChildren<Image>().preserveAspect = true;
 			GameObject pic = null;
 			Transform[] all2 = b.transform.GetComponentsInChildren<Transform>(true);
@@ -663,20 +662,20 @@ public class BookNavigation : MonoBehaviour
 			if (pic == null)
 				return;
 			pic.GetComponentInChildren<Image>().preserveAspect = true;
-			newFurn.transform.SetParent(b.transform);
-			if (newFurn.GetComponent<AdjustableObject>() == null)
+			furn.transform.SetParent(b.transform);
+			if (furn.GetComponent<AdjustableObject>() == null)
 			{
-				newFurn.AddComponent<AdjustableObject>();
+				furn.AddComponent<AdjustableObject>();
 			}
-			newFurn .GetComponent<AdjustableObject>().book = this;
-			int indexOf = CSVReaderWriter.instance.NameIndex(newFurn.gameObject.name);
+			furn .GetComponent<AdjustableObject>().book = this;
+			int indexOf = CSVReaderWriter.instance.NameIndex(furn.gameObject.name);
 			if (indexOf == -1)
 			{
-				CSVReaderWriter.instance.AddNewObject(newFurn.gameObject.name, new List<string>());
+				CSVReaderWriter.instance.AddNewObject(furn.gameObject.name, new List<string>());
 			}
 			else
 			{
-				newFurn.GetComponent<AdjustableObject>().tags = new List<string>(CSVReaderWriter.instance.GetObjectsTags(newFurn.gameObject.name));
+				furn.GetComponent<AdjustableObject>().tags = new List<string>(CSVReaderWriter.instance.GetObjectsTags(furn.gameObject.name));
 			}
 			if (b.GetComponentInChildren<DetectableAndPlayable>() != null)
 			{
@@ -693,7 +692,7 @@ public class BookNavigation : MonoBehaviour
 			{
 				pages[pages.Count - 1].Add(b.transform);
 			}
-			Furniture.Add(newFurn);
+			Furniture.Add(furn);
 			b.transform.localScale = new Vector3(1,1,1);
 			if (characterBook)
 			{
