@@ -374,6 +374,8 @@ public class BookNavigation : MonoBehaviour
 			}
 		}
 
+		// This refreshes the layer panel only when the last GrabbedGO call asked for it. The flag
+		// is then set back to true, so the skip applies to a single placement.
 		if (updateLayerPanel)
 			UpdateSceneContentsList();
 
@@ -1390,9 +1392,6 @@ public class BookNavigation : MonoBehaviour
 				fur.gameObject.SetActive(isCurrentPage);
 			}
 		}
-		// The page lists are rebuilt at most ten entries at a time. A new list starts only when an
-		// entry arrives after ten are held, so 23 items give pages of 10, 10 and 3. An empty input
-		// still yields one empty page, so totalPageNum is at least 1.
 		pagesSeen = pgs.ToDisplayable();
 	}
 
@@ -1427,6 +1426,9 @@ public class BookNavigation : MonoBehaviour
 		{
 			objects = allOfThem;
 		}
+		// The page lists are rebuilt at most ten entries at a time. A new list starts only when an
+		// entry arrives after ten are held, so 23 items give pages of 10, 10 and 3. An empty input
+		// still yields one empty page, so totalPageNum is at least 1.
 		int pageSize = 10;
 		newPages.Clear();
 		foreach (Transform t in objects)
@@ -1443,8 +1445,6 @@ public class BookNavigation : MonoBehaviour
 		}
 		newPages.Add(nP);
 
-		// This refreshes the layer panel only when the last GrabbedGO call asked for it. The flag
-		// is then set back to true, so the skip applies to a single placement.
 		totalPageNum = newPages.Count;
 		// This clamp can leave currentPageNum equal to Count, one past the last page. The check
 		// below then falls back to page 0 for the display, but currentPageNum itself keeps the

@@ -11,9 +11,9 @@ public class ProjectButtonControl : MonoBehaviour {
 
 	public void setMe(string titleName, string lastEdited, string imageName) {
 		titleText.text = titleName;
+		lastEditedText.text = "Last Edited: "+lastEdited;
 		// The image name is stored on the Image object so the thumbnail can be looked up again by
 		// name.
-		lastEditedText.text = "Last Edited: "+lastEdited;
 		sceneImage.name = imageName;
 		sceneImage.sprite = GameControl.instance.resources.GetBackgroundSprite(imageName);
 	}
