@@ -40,7 +40,7 @@ public class ScriptorDrag : MonoBehaviour
         Debug.Log(distDoublePointsSquared);
         // A double click needs under 0.3 s between presses and a squared distance under 200, about
         // 14 pixels.
-        if (Time.time - doubleClickStart < 0.3f && distDoublePointsSquared < (10 * 10) * 2)
+        if (Time.time - doubleClickStart < InputExtensions.doubleClickTime && distDoublePointsSquared < (10 * 10) * 2)
         {
             doubleClickStart = -1;//Spamming clicks could repeatedly trigger this otherwise, potentially opening a bunch of child windows.
             sm.popUpSticker.lineExistsAfterPopup = false;
