@@ -110,7 +110,7 @@ public class BookNavigation : MonoBehaviour
 	float baseZ = 5;
 	float gapZ = 0.01f;
 
-	BookNavigation.BookIn pagesOn;
+	BookIn pagesOn;
 	public GameObject backgroundButtonTemplate;
 	GenericObjectActions heldObjectsActions;
     public GridLayoutGroup layout;
