@@ -63,13 +63,13 @@ public class StickerControl_Action : MonoBehaviour {
 		foreach (GameObject go in theList) {
 			if (go.GetComponent<GenericObjectActions>().refrenceName == sn.actionTarget) {
 
-				DetectableAndPlayable[] dgb = go.GetComponents<DetectableAndPlayable>();
-				if (dgb != null) {
+				DetectableAndPlayable[] detectables = go.GetComponents<DetectableAndPlayable>();
+				if (detectables != null) {
 
 					List<Dropdown.OptionData> theOptions = new List<Dropdown.OptionData>();
 					theOptions.Add( new Dropdown.OptionData("None"));
 
-					foreach (DetectableAndPlayable d in dgb) {
+					foreach (DetectableAndPlayable d in detectables) {
 						foreach (MadAction ma in d.actions) {
 							theOptions.Add(new Dropdown.OptionData(ma.name));
 						}
